@@ -1,0 +1,20 @@
+using UnityEngine;
+using System.Xml.Serialization;
+using static Assets.Scripts.Artifacts.Artifact__List.BuildingArtifactList;
+
+/// <summary>
+/// Pairs a building definition with its scene object and grid cell.
+/// </summary>
+public class BuildingInstance
+{
+    public BuildingArtifact Artifact;
+    public GameObject gameObject;
+    public Vector3Int CellPosition;
+
+    public BuildingInstance(BuildingArtifact a, GameObject go, Vector3Int cellPos)
+    {
+        Artifact = a;
+        gameObject = go;
+        CellPosition = cellPos;
+    }
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+using System.Collections.Generic;
+using MapGen;
+
+/// <summary>
+/// Crafts the province's first production order instantly once standing at its building.
+/// </summary>
+public sealed class FactoryWorker : AIBehavior
+{
+    private ProductionOrder? current;
+
+    public override AIIntent? ProposeIntent(Actor actor, float dt)
+    {
+        var province = actor.province;
+        if (province == null || province.itemPlanner == null)
+            return null;
+
+        var orders = province.itemPlanner.Orders;
+        if (orders.Count == 0)
+            return null;
+
+        // Grab next order
+        if (current == null)
+            current = orders[0];
+
+        var order = current.Value;
+
+        // Move to the production building
+        Vector3 targetPos = order.building.gameObject.transform.position;
+        Vector3 diff = actor.position - targetPos;
+
+        if (diff.sqrMagnitude < 0.5f)
+        {
+            Craft(actor, province, order);
+            current = null;
+            return null; // no intent
+        }
+
+        // Move toward the production building
+        return new AIIntent
+        {
+            type = AIIntentType.CutTree,  // generic movement intent
+            target = targetPos,
+            priority = 60f
+        };
+
+    }
+
+    // ------------------------------------------------------------------
+    // Craft action (instant)
+    // ------------------------------------------------------------------
+    private void Craft(Actor actor, Province province, ProductionOrder order)
+    {
+        ItemRecipe r = order.item.recipe;
+
+        // Ingredients are removed from the province stock before the crafted result is added.
+        for (int i = 0; i < r.ingredients.Count; i++)
+        {
+            ItemCost x = r.ingredients[i];
+            var item = ArtifactManager.Instance.Get<ItemArtifact>(x.id);
+            province.inventory.Remove(item, x.amount);
+        }
+
+        province.inventory.Add(order.item, r.resultAmount);
+
+        province.itemPlanner.RemoveOrder(order);
+    }
+}
