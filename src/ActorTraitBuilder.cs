@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.ActorTraitArtifactList;
 
 /// <summary>
 /// Fluent builder for an actor trait; every setter writes to the shared instance and returns this

@@ -474,6 +474,19 @@ public class ActorView : MonoBehaviour
         HandleHover();
     }
 
+    /// <summary>
+    /// Debug overlay: the actor's activity and needs as a label at its screen position. GUI y runs
+    /// down from the top, screen y up from the bottom.
+    /// </summary>
+    void OnGUI()
+    {
+        if (!DebugMenu.ShowActorOverlay || actor == null) return;
+        Vector3 p = Camera.main.WorldToScreenPoint(actor.position);
+        var n = actor.needs;
+        GUI.Label(new Rect(p.x, Screen.height - p.y, 300f, 40f),
+            $"{AIActivity.Get(actor)}\nhunger {n.hunger:0} fatigue {n.fatigue:0} boredom {n.boredom:0} stress {n.stress:0} lust {n.lust:0} fear {n.fear:0}", GUI.skin.label);
+    }
+
     void OnDestroy()
     {
         if (actor != null)

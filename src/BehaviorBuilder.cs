@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.BehaviorArtifactList;
 /// <summary>
 /// Collects default AI behaviours; duplicates are kept and added in call order.
 /// </summary>

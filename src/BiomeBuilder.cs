@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.BiomeArtifactList;
 
 /// <summary>
 /// Builds a biome: colours, tile sprites, tree ids, ocean flag and expansion costs.

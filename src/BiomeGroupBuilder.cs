@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.BiomeGroupArtifactList;
 public class BiomeGroupBuilder : ArtifactBuilder<BiomeGroupBuilder, BiomeGroupArtifact>
 {
     public BiomeGroupBuilder(string id) : base(new BiomeGroupArtifact(id)) { }

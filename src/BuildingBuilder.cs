@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.BuildingArtifactList;
 
 /// <summary>
 /// Builds a building definition: name, costs, stats, era, category and whether it can be built.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Xml.Serialization;
-using static Assets.Scripts.Artifacts.Artifact__List.BuildingArtifactList;
 
 /// <summary>
 /// Pairs a building definition with its scene object and grid cell.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.BuildingArtifactList;
 
 /// <summary>
 /// Runtime view of a placed building: hover highlight, tooltip, click to open its window, and a

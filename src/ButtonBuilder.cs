@@ -1,5 +1,4 @@
 using System;
-using static Assets.Scripts.Artifacts.Artifact__List.ButtonArtifactList;
 using UnityEngine;
 
 /// <summary>

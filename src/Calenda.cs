@@ -99,13 +99,13 @@ public class Calenda : MonoBehaviour
     }
 
     /// <summary>
-    /// Fraction of the year from 0 to 1; day is 1-based, so the first morning reads 1/60, not 0.
+    /// Fraction of the year from 0 to 1; day is 1-based, so the first morning reads 1/120, not 0.
     /// </summary>
     public static float GetGlobalCycleProgress()
     {
         float totalDays = (Instance.monthIndex * DaysPerMonth) + Instance.day + DayProgress;
-        // Equals 8 months * 15 days; must be changed by hand if Months or DaysPerMonth change.
-        float yearDays = 60f;
+        // One year: 8 months * 15 days = 120 days.
+        float yearDays = Months.Length * DaysPerMonth;
         return (totalDays % yearDays) / yearDays;
     }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using MapGen;
-using MapGen.Utilities;
 
 /// <summary>
 /// Handles city layout planning and building order selection for a province.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.U2D.Animation;
 using JetBrains.Annotations;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Tilemaps;
-using static Assets.Scripts.Artifacts.Artifact__List.GodpowerArtifactList;
 
 /// <summary>
 /// Builds a god power; the tile-click action receives the cell, the tile and this artifact.

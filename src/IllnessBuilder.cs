@@ -1,5 +1,4 @@
 using System;
-using static Assets.Scripts.Artifacts.Artifact__List.IllnessArtifactList;
 
 /// <summary>
 /// Builds an illness with contagion settings, begin, normal and end callbacks, and species lists.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.ItemArtifactList;
 /// <summary>
 /// Builds an item with type, icon, int or float stats and an optional recipe.
 /// </summary>

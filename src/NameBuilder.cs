@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using static Assets.Scripts.Artifacts.Artifact__List.NameArtifactList;
 
 /// <summary>
 /// Name parts go into three groups; each setter appends to its group instead of replacing it, so

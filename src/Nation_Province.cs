@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using MapGen;
-using MapGen.Utilities;
 using Random = UnityEngine.Random;
 
 public class NationTileData

@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.PlanetArtifactList;
 /// <summary>
 /// Builds a planet tied to a biome group and a system.
 /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.ProfessionArtifactList;
 /// <summary>
 /// Builds a profession: a required building id and the AI behaviours it adds, kept in call order.
 /// </summary>

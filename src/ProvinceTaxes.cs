@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
 using MapGen;
-using MapGen.Utilities;
 using UnityEngine.Tilemaps;
 
 public static class ProvinceTaxes

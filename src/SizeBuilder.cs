@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.SizeArtifactList;
 
 /// <summary>
 /// Stores the adult and child sizes as given, with no range check.

@@ -1,4 +1,3 @@
-using static Assets.Scripts.Artifacts.Artifact__List.SpeciesArtifactList;
 
 /// <summary>
 /// Builds a species; trait, opp and building ids append with no duplicate check.

@@ -1,4 +1,3 @@
-using static Assets.Scripts.Artifacts.Artifact__List.SpeciesTraitArtifactList;
 
 /// <summary>
 /// Builds a species trait; opposites are deduplicated like actor traits.

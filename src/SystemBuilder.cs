@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.SystemArtifactList;
 /// <summary>
 /// Builds a star system; rarity is clamped the same way as planets.
 /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.TabArtifactList;
 
 /// <summary>
 /// Builds a UI tab with a name, description and icon.

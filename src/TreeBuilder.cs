@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using static Assets.Scripts.Artifacts.Artifact__List.TreeArtifactList;
 
 /// <summary>
 /// Builds a tree definition with health, sprite, size id and resource drops.

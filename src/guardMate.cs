@@ -33,11 +33,11 @@ public class GuardMate : AIBehavior
         if (threat != null)
         {
             AIActivity.Set(actor, $"guarding {mate.actorName} from {threat.actorName}");
-            // The threat is passed only as a position, without targetActor.
             return new AIIntent
             {
                 type = AIIntentType.Attack,
                 target = threat.position,
+                targetActor = threat,
                 priority = 9f
             };
         }

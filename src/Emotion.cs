@@ -1,0 +1,7 @@
+/// <summary>
+/// What an actor feels, as the quick menu shows it.
+/// </summary>
+public class Emotion
+{
+    public string CurrentEmotion;
+}

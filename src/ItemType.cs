@@ -1,0 +1,6 @@
+public enum ItemType
+{
+    Resource,
+    Currency,
+    Weapon
+}

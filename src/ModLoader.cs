@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Loads every assembly in the Mods folder beside the game and, once the ArtifactManager exists,
+/// registers the artifact libraries found in them, in Priority order as the game's own.
+/// </summary>
+public class ModLoader : MonoBehaviour
+{
+    private readonly List<Assembly> mods = new List<Assembly>();
+    private bool registered;
+
+    void Awake()
+    {
+        // With no Mods folder nothing is loaded.
+        string folder = Path.Combine(Application.dataPath, "Mods");
+        if (!Directory.Exists(folder))
+            return;
+
+        foreach (string file in Directory.GetFiles(folder, "*.dll"))
+        {
+            mods.Add(Assembly.LoadFrom(file));
+            Debug.Log("[ModLoader] Loaded mod " + Path.GetFileName(file));
+        }
+    }
+
+    /// <summary>
+    /// Waits for the ArtifactManager, then registers once. The mods' libraries run after the
+    /// game's, so a mod's artifact overwrites a game artifact with the same id.
+    /// </summary>
+    void Update()
+    {
+        if (registered || ArtifactManager.Instance == null)
+            return;
+        registered = true;
+
+        // Higher Priority registers first, as in ArtifactManager.
+        var libraries = mods.SelectMany(m => m.GetTypes())
+            .Where(t => t.IsSubclassOf(typeof(ArtifactLibrary)) && !t.IsAbstract)
+            .Select(t => (ArtifactLibrary)Activator.CreateInstance(t))
+            .OrderByDescending(l => l.Priority);
+        foreach (var library in libraries)
+            library.Register();
+    }
+}

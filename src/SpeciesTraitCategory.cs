@@ -1,0 +1,7 @@
+public enum SpeciesTraitCategory
+{
+    Brain,
+    Body,
+    DNA,
+    Chaos
+}

@@ -1,0 +1,196 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using EngineHost;
+using MapGen;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J21 blobs (budding, massing, fusion up to the blobzilla, tree eating, stomp and devouring) and
+/// J1 start flags (the mod loader, the hidden object), through the start's scenes.
+/// </summary>
+public class BlobTests
+{
+    /// <summary>
+    /// Loads the World scene as Play does, runs its first frame (the map is generated), fells every
+    /// tree and clears the blob gathering points, and returns the centre of a wide patch of land.
+    /// </summary>
+    static Vector3 StartWorld()
+    {
+        Host.Reset();
+        Random.InitState(7);
+        ActorManager.BlobMassPosition = Vector3.zero;
+        ActorManager.BlobmegaMassPosition = Vector3.zero;
+        Scenes.Register();
+        Host.LoadScene("World");
+        Host.Frame();
+        foreach (var tree in TreeManager.Instance._trees.Values.ToList())
+            TreeManager.Instance.RemoveTree(tree);
+
+        var map = MapBox.instance;
+        for (int clear = 10; clear >= 5; clear--)
+            for (int x = clear; x < map.width - clear; x++)
+                for (int y = clear; y < map.height - clear; y++)
+                    if (IsLand(map, x, y, clear))
+                        return map.tilemap.GetCellCenterWorld(new Vector3Int(x, y, 0));
+        throw new System.InvalidOperationException("no land on the map");
+    }
+
+    static bool IsLand(MapBox map, int x, int y, int clear)
+    {
+        for (int dx = -clear; dx <= clear; dx++)
+            for (int dy = -clear; dy <= clear; dy++)
+                if (!map.IsWalkable(map.tilemap.GetCellCenterWorld(new Vector3Int(x + dx, y + dy, 0))))
+                    return false;
+        return true;
+    }
+
+    static List<Actor> Spawn(string id, Vector3 centre, int count, float radius)
+    {
+        var actors = new List<Actor>();
+        for (int i = 0; i < count; i++)
+        {
+            float a = i * Mathf.PI * 2f / count;
+            actors.Add(ActorManager.Instance.Spawn(id, centre + new Vector3(Mathf.Cos(a), Mathf.Sin(a), 0f) * radius));
+        }
+        return actors;
+    }
+
+    static TreeInstance PlantTree(Vector3 at)
+    {
+        var map = MapBox.instance;
+        Vector3Int cell = map.tilemap.WorldToCell(at);
+        TreeManager.Instance.SpawnTree(ArtifactManager.Instance.Get<TreeArtifact>("cacti1"), cell, map.tilemap, map.transform);
+        return TreeManager.Instance._trees[cell];
+    }
+
+    static int Count(string id) => ActorManager.Instance.GetAllActors().Count(a => a.Artifact.id == id && !a.IsDead);
+
+    [Fact]
+    public void J21_BlobsBudThenMassIntoAMegaAndMegasIntoABlobzilla()
+    {
+        Vector3 land = StartWorld();
+        Spawn("blob", land, 9, 2f);
+
+        // Nine blobs are one short of a mass: they only wander.
+        Host.Wait(19f);
+        Assert.Equal(9, ActorManager.Instance.GetBlobCount());
+        Assert.Equal(Vector3.zero, ActorManager.BlobMassPosition);
+
+        // Budding at 20 s makes enough blobs; they gather and ten fuse into a blobmega.
+        Host.Wait(12f);
+        Assert.Equal(1, ActorManager.Instance.GetMegaBlobCount());
+        Actor mega = ActorManager.Instance.GetAllActors().First(a => a.Artifact.id == "blobmega");
+
+        // Two more megas make three: they gather and fuse into the blobzilla.
+        Spawn("blobmega", mega.position, 2, 1.5f);
+        Host.Wait(3f);
+        Assert.Equal(0, ActorManager.Instance.GetMegaBlobCount());
+        Assert.Equal(1, Count("blobzilla"));
+    }
+
+    [Fact]
+    public void J21_BlobsAndMegasEatTrees()
+    {
+        Vector3 land = StartWorld();
+        TreeInstance blobTree = PlantTree(land + new Vector3(2f, 0f, 0f));
+        ActorManager.Instance.Spawn("blob", land);
+        Vector3 far = land + new Vector3(40f, 0f, 0f);
+        TreeInstance megaTree = PlantTree(far + new Vector3(1f, 0f, 0f));
+        ActorManager.Instance.Spawn("blobmega", far);
+
+        // A mega eats a tree in reach in big bites at once.
+        Host.Frames(3);
+        Assert.False(TreeManager.Instance._trees.ContainsValue(megaTree));
+        Assert.True(TreeManager.Instance._trees.ContainsValue(blobTree));
+
+        // A blob oozes over and nibbles the tree away, one bite a second.
+        Host.Wait(12f);
+        Assert.False(TreeManager.Instance._trees.ContainsValue(blobTree));
+    }
+
+    [Fact]
+    public void J21_BlobzillaCrushesDevoursAndStomps()
+    {
+        Vector3 land = StartWorld();
+        var logs = new List<string>();
+        Application.LogCallback record = (message, stack, type) => logs.Add(message);
+        Application.logMessageReceivedThreaded += record;
+        try
+        {
+            ActorManager.Instance.Spawn("blobzilla", land);
+            Actor human = ActorManager.Instance.Spawn("human", land + new Vector3(-2f, 0f, 0f));
+            TreeInstance tree = PlantTree(land + new Vector3(2f, 0f, 0f));
+
+            // Life in reach is crushed first, then the forest beside it is devoured.
+            Host.Wait(1.5f);
+            Assert.True(human.IsDead);
+            Assert.False(TreeManager.Instance._trees.ContainsValue(tree));
+            Assert.DoesNotContain("[Blobzilla] Ground stomp.", logs);
+
+            // Every four seconds the ground is stomped.
+            Host.Wait(3f);
+            Assert.Contains("[Blobzilla] Ground stomp.", logs);
+        }
+        finally
+        {
+            Application.logMessageReceivedThreaded -= record;
+        }
+    }
+
+    [Fact]
+    public void J21_MegasBelowThreeNeitherFuseNorFightEachOther()
+    {
+        Vector3 land = StartWorld();
+        var megas = Spawn("blobmega", land, 2, 0.5f);
+
+        Host.Wait(3f);
+        Assert.Equal(2, ActorManager.Instance.GetMegaBlobCount());
+        Assert.Equal(Vector3.zero, ActorManager.BlobmegaMassPosition);
+        Assert.All(megas, m => Assert.Equal(300, m.currentHealth));
+    }
+
+    [Fact]
+    public void J1_ModdedStartLoadsModsAndRegistersTheirLibraries()
+    {
+        Host.Reset();
+        string mods = Path.Combine(Application.dataPath, "Mods");
+        Directory.CreateDirectory(mods);
+        File.Copy(Path.Combine(System.AppContext.BaseDirectory, "TestMod.dll"), Path.Combine(mods, "TestMod.dll"), true);
+        var logs = new List<string>();
+        Application.LogCallback record = (message, stack, type) => logs.Add(message);
+        Application.logMessageReceivedThreaded += record;
+        try
+        {
+            // As Init does on -modded.
+            var loader = new GameObject("ModLoader");
+            loader.AddComponent<ModLoader>();
+            Object.DontDestroyOnLoad(loader);
+            Assert.Contains(logs, l => l.Contains("TestMod.dll"));
+
+            // The loader waits for the catalogue, then adds the mod's library to it.
+            Host.Frame();
+            new GameObject("ArtifactManager").AddComponent<ArtifactManager>();
+            Host.Frame();
+            Assert.Equal("Mod Critter", ArtifactManager.Instance.Get<ActorArtifact>("mod_critter").displayName);
+            Assert.NotNull(ArtifactManager.Instance.Get<ActorArtifact>("blob"));
+        }
+        finally
+        {
+            Application.logMessageReceivedThreaded -= record;
+            Directory.Delete(mods, true);
+        }
+    }
+
+    [Fact]
+    public void J1_UnmoddedStartMakesTheHiddenObjectAndNoLoader()
+    {
+        Host.Reset();
+        Scenes.Register();
+        Host.LoadScene("Intro");
+
+        Assert.NotNull(Host.Find("HiddenObject").GetComponent<DankIsGay>());
+        Assert.Null(Object.FindObjectOfType<ModLoader>(true));
+    }
+}
