@@ -16,6 +16,8 @@ public static class Program
 
         Scenes.Register();
         Host.LoadScene(first);
+        // The scene's first frame runs before any input, as the engine starts it.
+        Host.Frame();
 
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)

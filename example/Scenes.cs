@@ -82,7 +82,7 @@ public static class Scenes
         // The camera wakes before the managers that keep Camera.main from their Awake.
         GameObject cam = Root("Main Camera");
         cam.tag = "MainCamera";
-        cam.transform.position = new Vector3(64f, 64f, -10f);
+        cam.transform.position = new Vector3(64f, 64f, -400.9336f);
         Camera camera = cam.AddComponent<Camera>();
         camera.orthographic = true;
         camera.orthographicSize = 20f;
@@ -104,7 +104,6 @@ public static class Scenes
         var box = map.AddComponent<MapBox>();
         box.tilemap = Add<Tilemap>("Tilemap", map.transform);
         box.farPlanetSprite = Add<SpriteRenderer>("FarPlanet", map.transform);
-        box.farPlanetSprite.enabled = false;
 
         // One nation cell covers 4 x 4 map cells.
         GameObject nationGrid = Root("NationGrid");
@@ -139,7 +138,10 @@ public static class Scenes
         var tabs = Add<Tabs>("Tabs", canvas);
         tabs.tabButtonPanel = Child("TabButtons", tabs.transform).transform;
         tabs.tabContentPanel = Add<Image>("TabContent", tabs.transform).rectTransform;
+        tabs.tabContentPanel.sizeDelta = new Vector2(500f, 600f);
         tabs.tabContentRoot = Add<RectTransform>("TabContentRoot", tabs.tabContentPanel);
+        Button("previousTabButton", tabs.transform, tabs.PreviousTab);
+        Button("nextTabButton", tabs.transform, tabs.NextTab);
 
         GameObject container = Prefab("TabContainer");
         container.AddComponent<RectTransform>();

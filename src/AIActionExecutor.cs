@@ -33,6 +33,8 @@ public static class AIActionExecutor
                 MoveToward(actor, intent.target, dt);
                 break;
             case AIIntentType.Wander:
+                // The proposing behavior's target is where the wander heads.
+                actor.blackboard.Set<Vector3>("wanderTarget", intent.target);
                 Wander(actor, dt);
                 break;
             case AIIntentType.Talk:

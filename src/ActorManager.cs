@@ -83,7 +83,8 @@ public class ActorManager : MonoBehaviour
         int startIndex = tickIndex * batchSize;
         int endIndex = Mathf.Min(startIndex + batchSize, actorCountLocal);
 
-        for (int i = startIndex; i < endIndex; i++)
+        // Blob fusion removes actors during this loop, so it also stops at the list's end.
+        for (int i = startIndex; i < endIndex && i < _actors.Count; i++)
         {
             Actor a = _actors[i];
             a.Tick(dt * TICK_BATCHES);
@@ -227,8 +228,8 @@ public class ActorManager : MonoBehaviour
     }
 
     /// <summary>
-    /// This removes the actor at once. Called during the tick loop it would shift the indices, so
-    /// it is only called after ticking or from outside it.
+    /// This removes the actor at once. Blob fusion calls it during the tick loop, where it shifts
+    /// the indices, so a few actors skip that frame's tick.
     /// </summary>
     public void RemoveActor(Actor actor)
     {

@@ -200,7 +200,8 @@ public class ActorView : MonoBehaviour
         Color speciesColor = GetSpeciesColor();
 
         renderer.GetPropertyBlock(mpb);
-        mpb.SetColor(ColorProp, speciesColor);
+        // The hover highlight stays on until the pointer leaves.
+        mpb.SetColor(ColorProp, isHovering ? Color.yellow : speciesColor);
         renderer.SetPropertyBlock(mpb);
 
         // Facing is taken from the movement since the last frame, so lastActorPos must be updated

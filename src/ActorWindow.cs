@@ -23,13 +23,17 @@ public class ActorWindow : Window
     public void SetActor(Actor actor)
     {
         this.actor = actor;
-        if (actor == null) return;
 
         foreach (Transform child in traitContainer)
             Destroy(child.gameObject);
 
         foreach (var trait in ArtifactManager.Instance.GetAll<ActorTraitArtifact>())
-            Instantiate(traitButtonPrefab, traitContainer).Init(trait, actor, Refresh);
+        {
+            var button = Instantiate(traitButtonPrefab, traitContainer);
+            // Named after the trait, as Tabs names its buttons after their artifacts.
+            button.name = trait.id;
+            button.Init(trait, actor, Refresh);
+        }
 
         Refresh();
     }

@@ -20,7 +20,6 @@ public class CombatBehavior : AIBehavior
     private Actor currentTarget;
 
     [Header("Weapon Scanning Throttling")]
-    private float nextWeaponCheck;
     private const float weaponCheckInterval = 2f;
 
     [Header("Retreat When Weak")]
@@ -46,11 +45,13 @@ public class CombatBehavior : AIBehavior
         Vector3 pos = actor.position;
 
         // --- Equip throttled ---
+        // Kept per actor on the blackboard, since one behaviour instance serves many actors.
+        actor.blackboard.TryGet("nextWeaponCheck", out float nextWeaponCheck);
         if (Time.time >= nextWeaponCheck)
         {
             AIActivity.Set(actor, "checking equipment");
             EquipBestWeapon(actor);
-            nextWeaponCheck = Time.time + weaponCheckInterval;
+            actor.blackboard.Set("nextWeaponCheck", Time.time + weaponCheckInterval);
         }
 
         // --- Determine threat ---
@@ -170,12 +171,12 @@ public class CombatBehavior : AIBehavior
     // ============================================================
     private bool IsOpp(Actor self, Actor other)
     {
-        // An actor with no species artifact or no opps list treats nobody as an opponent. Other
-        // must have a species artifact.
+        // An actor with no species artifact or no opps list treats nobody as an opponent, and one
+        // with no species (the megas' "blob_species" is not in the catalogue) is nobody's.
         var opps = self.species?.Artifact?.opps;
         if (opps == null) return false;
 
-        string otherId = other.species.Artifact.id;
+        string otherId = other.species?.Artifact?.id;
         for (int i = 0; i < opps.Count; i++)
         {
             if (opps[i] == otherId) return true;

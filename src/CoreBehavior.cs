@@ -30,10 +30,10 @@ public class CoreBehavior : AIBehavior
     private float cachedCampfireRangeSqr;
 
     /// <summary>
-    /// The squared range is computed once in Awake, so later inspector edits to campfireRange are
-    /// ignored.
+    /// The squared range is computed once when the behavior is made, so later edits to
+    /// campfireRange are ignored.
     /// </summary>
-    void Awake()
+    public CoreBehavior()
     {
         cachedCampfireRangeSqr = campfireRange * campfireRange;
     }

@@ -156,27 +156,18 @@ namespace MapGen
 
         public BiomeArtifact GetBiomeAtWorldPosition(Vector3 world)
         {
-            return GetBiomeAtCell(WorldToMapCell(world));
+            return GetBiomeAtCell(tilemap.WorldToCell(world));
         }
 
         public TileBase GetTileAtCell(Vector3Int cell)
         {
-            return tilemap.GetTile(new Vector3Int(cell.x, cell.y, 0));
+            return tilemap.GetTile(cell);
         }
 
         public TileBase GetTileAtWorldPosition(Vector3 world, out Vector3Int cell)
         {
-            cell = WorldToMapCell(world);
+            cell = tilemap.WorldToCell(world);
             return GetTileAtCell(cell);
-        }
-
-        /// <summary>
-        /// The z is flattened to the tilemap's plane so that depth never shifts the cell.
-        /// </summary>
-        private Vector3Int WorldToMapCell(Vector3 world)
-        {
-            world.z = tilemap.transform.position.z;
-            return tilemap.WorldToCell(world);
         }
     }
 }

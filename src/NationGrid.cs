@@ -23,7 +23,6 @@ public class NationGrid : MonoBehaviour
 
     public Vector3Int WorldToNationCell(Vector3 world)
     {
-        world.z = nationTilemap.transform.position.z;
         return nationTilemap.WorldToCell(world);
     }
 

@@ -34,6 +34,6 @@ public class RenderModeSystem : MonoBehaviour
         MapBox map = MapBox.instance;
         if (map == null) return;
         if (map.farPlanetSprite != null) map.farPlanetSprite.enabled = far;
-        if (map.tilemap != null && map.tilemap.gameObject.activeSelf == far) map.tilemap.gameObject.SetActive(!far);
+        if (map.tilemap != null) map.tilemap.gameObject.SetActive(!far);
     }
 }

@@ -260,9 +260,9 @@ public class TreeManager : MonoBehaviour
                 {
                     foreach (var tree in list)
                     {
-                        // Trees claimed by another chopper are skipped; the actor's own tree still
-                        // counts.
-                        if (tree.currentChopper != null && tree.currentChopper != actor) continue;
+                        // Trees claimed by another living chopper are skipped; the actor's own tree
+                        // and a dead chopper's still count.
+                        if (tree.currentChopper != null && tree.currentChopper != actor && !tree.currentChopper.IsDead) continue;
 
                         float distSqr = AIUtils.Distance2DSqr(actor.position, tree.Position);
                         if (distSqr < closestDistSqr)
@@ -285,7 +285,8 @@ public class TreeManager : MonoBehaviour
 
         tree.currentChopper = null;
 
-        if (tree.gameObject != null)
+        // A felled tree is left to fade out; FadeAndDelete destroys it.
+        if (tree.gameObject != null && tree.gameObject.GetComponent<FadeAndDelete>() == null)
             Destroy(tree.gameObject);
 
         Vector2Int bucket = GetBucket(tree.CellPosition);
@@ -317,7 +318,7 @@ public class TreeManager : MonoBehaviour
                     actor.inventory.Add(goldArtifact, 1500);
             }
 
-            // FallOver runs before the GameObject is destroyed by RemoveTree.
+            // FallOver runs first, so RemoveTree leaves the falling tree to fade out.
             instance.FallOver();
 
             OnTreeDestroyed(tree);

@@ -93,6 +93,7 @@ public class Windows : MonoBehaviour
             window.Close();
 
         openWindows.Clear();
+        GodpowersManager.Instance.UnshelvePower();
         Globals.Instance.gameState = GameState.Active;
     }
 

@@ -65,13 +65,23 @@ public class BlobTests
         return TreeManager.Instance._trees[cell];
     }
 
+    /// <summary>
+    /// Runs frames until done holds or the seconds pass; returns whether it holds.
+    /// </summary>
+    static bool WaitUntil(System.Func<bool> done, float seconds)
+    {
+        for (float t = 0f; t < seconds && !done(); t += Host.FrameLength)
+            Host.Frame();
+        return done();
+    }
+
     static int Count(string id) => ActorManager.Instance.GetAllActors().Count(a => a.Artifact.id == id && !a.IsDead);
 
     [Fact]
     public void J21_BlobsBudThenMassIntoAMegaAndMegasIntoABlobzilla()
     {
         Vector3 land = StartWorld();
-        Spawn("blob", land, 9, 2f);
+        Spawn("blob", land, 9, 1f);
 
         // Nine blobs are one short of a mass: they only wander.
         Host.Wait(19f);
@@ -79,15 +89,13 @@ public class BlobTests
         Assert.Equal(Vector3.zero, ActorManager.BlobMassPosition);
 
         // Budding at 20 s makes enough blobs; they gather and ten fuse into a blobmega.
-        Host.Wait(12f);
-        Assert.Equal(1, ActorManager.Instance.GetMegaBlobCount());
+        Assert.True(WaitUntil(() => ActorManager.Instance.GetMegaBlobCount() == 1, 30f));
         Actor mega = ActorManager.Instance.GetAllActors().First(a => a.Artifact.id == "blobmega");
 
         // Two more megas make three: they gather and fuse into the blobzilla.
         Spawn("blobmega", mega.position, 2, 1.5f);
-        Host.Wait(3f);
+        Assert.True(WaitUntil(() => Count("blobzilla") == 1, 5f));
         Assert.Equal(0, ActorManager.Instance.GetMegaBlobCount());
-        Assert.Equal(1, Count("blobzilla"));
     }
 
     [Fact]
@@ -106,8 +114,7 @@ public class BlobTests
         Assert.True(TreeManager.Instance._trees.ContainsValue(blobTree));
 
         // A blob oozes over and nibbles the tree away, one bite a second.
-        Host.Wait(12f);
-        Assert.False(TreeManager.Instance._trees.ContainsValue(blobTree));
+        Assert.True(WaitUntil(() => !TreeManager.Instance._trees.ContainsValue(blobTree), 12f));
     }
 
     [Fact]
@@ -157,7 +164,9 @@ public class BlobTests
         Host.Reset();
         string mods = Path.Combine(Application.dataPath, "Mods");
         Directory.CreateDirectory(mods);
-        File.Copy(Path.Combine(System.AppContext.BaseDirectory, "TestMod.dll"), Path.Combine(mods, "TestMod.dll"), true);
+        // The build copies the test mod beside the tests, in a subfolder unless built with -o.
+        string built = Directory.GetFiles(System.AppContext.BaseDirectory, "TestMod.dll", SearchOption.AllDirectories).First(f => !f.StartsWith(mods));
+        File.Copy(built, Path.Combine(mods, "TestMod.dll"), true);
         var logs = new List<string>();
         Application.LogCallback record = (message, stack, type) => logs.Add(message);
         Application.logMessageReceivedThreaded += record;

@@ -1,0 +1,182 @@
+using System.Linq;
+using EngineHost;
+using MapGen;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J23 actor hover, quick menu, actor window and centring; J24 building hover and window; J25
+/// windows; J28 UI tooltips; and J26's actor overlay, through the start's World scene and the
+/// host's input.
+/// </summary>
+public class ViewTests
+{
+    /// <summary>
+    /// Loads the World scene, runs its first frame (the map is generated) and returns a walkable
+    /// point near the given offset from the camera, inside the view.
+    /// </summary>
+    static Vector3 StartWorld(float offsetX = 0f, float offsetY = 0f)
+    {
+        Host.Reset();
+        Random.InitState(7);
+        DebugMenu.ShowActorOverlay = false;
+        Scenes.Register();
+        Host.LoadScene("World");
+        Host.Frame();
+
+        var map = MapBox.instance;
+        Vector3Int origin = map.tilemap.WorldToCell(Camera.main.transform.position + new Vector3(offsetX, offsetY, 0f));
+        for (int r = 0; r < 40; r++)
+            for (int dx = -r; dx <= r; dx++)
+                for (int dy = -r; dy <= r; dy++)
+                {
+                    Vector3 p = map.tilemap.GetCellCenterWorld(origin + new Vector3Int(dx, dy, 0));
+                    if (map.IsWalkable(p)) return new Vector3(p.x, p.y, 0f);
+                }
+        throw new System.InvalidOperationException("no land near the camera");
+    }
+
+    /// <summary>A human that stands still, with its view made.</summary>
+    static Actor StillHuman(Vector3 at)
+    {
+        Actor actor = ActorManager.Instance.Spawn("human", at);
+        actor.currentSpeed = 0f;
+        Host.Frames(2);
+        return actor;
+    }
+
+    static void PointAt(Vector3 world) => Host.MousePosition = Camera.main.WorldToScreenPoint(world);
+
+    static bool Shows(string text) => Host.ScreenTexts().Contains(text);
+
+    [Fact]
+    public void J23_ActorHoveredClicked_QuickMenuCentringActorWindowAndTraitToggle()
+    {
+        Actor actor = StillHuman(StartWorld(10f, 6f));
+        string stats = $"Name: {actor.actorName}\nGender: {actor.gender}\nHP: ";
+
+        // Hovered: highlighted, and the tooltip shows name, gender and HP.
+        PointAt(actor.position);
+        Host.Frames(2);
+        var renderer = Host.Find(actor.actorName).GetComponent<SpriteRenderer>();
+        var block = new MaterialPropertyBlock();
+        renderer.GetPropertyBlock(block);
+        Assert.True(Shows(actor.actorName) && Shows(stats + "50/50"));
+        Assert.Equal(Color.yellow, block.GetColor("_Color"));
+
+        // The HP line is live: after a hit, hovering again shows the new value.
+        actor.currentHealth -= 5;
+        Host.MousePosition = Vector3.zero;
+        Host.Frame();
+        PointAt(actor.position);
+        Host.Frame();
+        Assert.True(Shows(stats + "45/50"));
+
+        // Clicked: the quick menu shows name, activity, health and emotion; its camera follows.
+        Host.Click();
+        Host.Frame();
+        Assert.True(Shows(actor.actorName) && Shows(AIActivity.Get(actor)) && Shows("45 / 50") && Shows(actor.emotion.CurrentEmotion ?? "Neutral"));
+        Vector3 follow = Host.Find("QuickMenuCamera_" + actor.actorName).transform.position;
+        Assert.Equal(new Vector2(actor.position.x, actor.position.y), new Vector2(follow.x, follow.y));
+
+        // Centring eases the main camera onto the actor.
+        Assert.True(Host.ClickButton("quickMenuCenterButton"));
+        Host.Wait(2f);
+        Vector3 cam = Camera.main.transform.position;
+        Assert.True(Vector2.Distance(new Vector2(cam.x, cam.y), new Vector2(actor.position.x, actor.position.y)) < 0.1f);
+
+        // The full window: details, and a trait button that toggles the trait and its stats.
+        Assert.True(Host.ClickButton("quickMenuOpenWindowButton"));
+        Assert.True(Windows.Instance.IsOpen("actor"));
+        Assert.Contains(Host.ScreenTexts(), t => t.StartsWith("health: 50\n"));
+        Assert.Contains(Host.ScreenTexts(), t => t.Contains("Health: 45/50"));
+
+        Host.Hover("megahealth");
+        Assert.True(Shows("Mega Health") && Shows("Category: Body\nDescription: These guys are big bois."));
+
+        Assert.True(Host.ClickButton("megahealth"));
+        Assert.Contains(actor.traits, t => t.id == "megahealth");
+        Assert.Equal(10050, actor.stats.GetInt("health"));
+        Assert.Contains(Host.ScreenTexts(), t => t.StartsWith("health: 10050\n"));
+
+        Host.ClickButton("megahealth");
+        Assert.DoesNotContain(actor.traits, t => t.id == "megahealth");
+        Assert.Equal(50, actor.stats.GetInt("health"));
+    }
+
+    [Fact]
+    public void J24_BuildingHoveredAndClicked_TooltipAndBuildingWindow()
+    {
+        Vector3 land = StartWorld();
+        var map = MapBox.instance;
+        var hut = BuildingManager.Instance.SpawnBuilding(ArtifactManager.Instance.Get<BuildingArtifact>("hut"), map.tilemap.WorldToCell(land), map.tilemap);
+
+        PointAt(hut.gameObject.transform.position);
+        Host.Frame();
+        Assert.True(Shows("Hut") && Shows("Building: Click to view details"));
+
+        Host.Click();
+        Host.Frame();
+        Assert.True(Windows.Instance.IsOpen("building"));
+        Assert.True(Shows("A small shelter for people to sleep in.\nCategory: Home\nEra: Stone") && Shows("health: 20\ndefense: 0"));
+    }
+
+    [Fact]
+    public void J25_WindowsPauseAndShelveThePower_CloseAndCloseAllUndoIt_EscapeOpensExit()
+    {
+        StartWorld();
+        Host.ClickButton("spawningButton");
+        Host.ClickButton("humanspawn");
+        Assert.True(GodpowersManager.Instance.IsActive("godpower_human"));
+
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.True(Windows.Instance.IsOpen("exit") && Host.Find("exit") != null);
+        Assert.False(Globals.IsActive);
+        Assert.False(GodpowersManager.Instance.IsActive("godpower_human"));
+
+        // The window's own close button.
+        Assert.True(Host.ClickButton("exitCloseButton"));
+        Assert.Null(Host.Find("exit"));
+        Assert.True(Globals.IsActive);
+        Assert.True(GodpowersManager.Instance.IsActive("godpower_human"));
+
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Windows.Instance.CloseAll();
+        Assert.Null(Host.Find("exit"));
+        Assert.True(Globals.IsActive);
+        Assert.True(GodpowersManager.Instance.IsActive("godpower_human"));
+    }
+
+    [Fact]
+    public void J28_TabButtonsAndButtonsShowTheirTooltipsWhileHovered()
+    {
+        StartWorld();
+        Host.Hover("spawningButton");
+        Assert.True(Shows("Mobs") && Shows("Spawn a bunch of goofy little things"));
+
+        Host.ClickButton("spawningButton");
+        Host.Hover("humanspawn");
+        Assert.True(Shows("Spawn Human") && !Shows("Mobs"));
+
+        Host.Hover("nothing");
+        Assert.False(Shows("Spawn Human"));
+    }
+
+    [Fact]
+    public void J26_ActorOverlayDrawsActivityAndNeedsWhileToggledOn()
+    {
+        Actor actor = StillHuman(StartWorld());
+        Assert.DoesNotContain(Host.DrawnTexts, t => t.Contains("hunger"));
+
+        Host.PressKey(KeyCode.F12);
+        Host.Wait(1f);
+        Host.ClickGui("STATS");
+        Host.Frame();
+        Host.ClickGui("Actor Debug Overlay");
+        Host.Frames(2);
+        Assert.True(DebugMenu.ShowActorOverlay);
+        Assert.Contains(Host.DrawnTexts, t => t.StartsWith(AIActivity.Get(actor) + "\nhunger "));
+    }
+}
