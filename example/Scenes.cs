@@ -105,9 +105,9 @@ public static class Scenes
         box.tilemap = Add<Tilemap>("Tilemap", map.transform);
         box.farPlanetSprite = Add<SpriteRenderer>("FarPlanet", map.transform);
 
-        // One nation cell covers 4 x 4 map cells.
+        // One nation cell covers 16 x 16 map cells.
         GameObject nationGrid = Root("NationGrid");
-        nationGrid.AddComponent<Grid>().cellSize = new Vector3(4f, 4f, 0f);
+        nationGrid.AddComponent<Grid>().cellSize = new Vector3(16f, 16f, 0f);
         nationGrid.AddComponent<NationGrid>().nationTilemap = Add<Tilemap>("NationTilemap", nationGrid.transform);
 
         var godpowers = Root("GodpowersManager").AddComponent<GodpowersManager>();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -102,7 +103,7 @@ public class Actor
         var behaviors = new List<AIBehavior>();
         foreach (AIBehavior behavior in artifact.defaultBehaviors)
             if (isAdult || !behavior.AdultOnly)
-                behaviors.Add(behavior);
+                behaviors.Add(Own(behavior));
         controller = new AIController(this, behaviors);
 
         SpeciesManager.Instance.RegisterActor(this);
@@ -162,7 +163,7 @@ public class Actor
             var adultOnly = new List<AIBehavior>();
             foreach (AIBehavior behavior in Artifact.defaultBehaviors)
                 if (behavior.AdultOnly)
-                    adultOnly.Add(behavior);
+                    adultOnly.Add(Own(behavior));
             controller.AddBehaviors(adultOnly);
         }
 
@@ -356,7 +357,19 @@ public class Actor
             return;
 
         profession = options[Random.Range(0, options.Count)];
-        controller.AddBehaviors(profession.behaviors);
+        controller.AddBehaviors(profession.behaviors.ConvertAll(Own));
+    }
+
+    private static readonly MethodInfo CloneMethod =
+        typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+    /// <summary>
+    /// This actor's own copy of a template's behavior: behaviors keep the state of the actor they
+    /// run for (timers, targets, orders), so actors must not share them.
+    /// </summary>
+    private static AIBehavior Own(AIBehavior template)
+    {
+        return (AIBehavior)CloneMethod.Invoke(template, null);
     }
 
     private bool HasBuilding(string buildingId)

@@ -20,6 +20,7 @@ public class CombatBehavior : AIBehavior
     private Actor currentTarget;
 
     [Header("Weapon Scanning Throttling")]
+    private float nextWeaponCheck;
     private const float weaponCheckInterval = 2f;
 
     [Header("Retreat When Weak")]
@@ -45,13 +46,11 @@ public class CombatBehavior : AIBehavior
         Vector3 pos = actor.position;
 
         // --- Equip throttled ---
-        // Kept per actor on the blackboard, since one behaviour instance serves many actors.
-        actor.blackboard.TryGet("nextWeaponCheck", out float nextWeaponCheck);
         if (Time.time >= nextWeaponCheck)
         {
             AIActivity.Set(actor, "checking equipment");
             EquipBestWeapon(actor);
-            actor.blackboard.Set("nextWeaponCheck", Time.time + weaponCheckInterval);
+            nextWeaponCheck = Time.time + weaponCheckInterval;
         }
 
         // --- Determine threat ---

@@ -56,10 +56,11 @@ public class NationManager : MonoBehaviour
     {
         foreach (var nation in nations) // cities and items also run on calenda but not everyday
         {
+            // A month's length in seconds, the unit of the planners' intervals.
             foreach (var province in nation.provinces)
             {
-                province.cityPlanner.Tick(1f);
-                province.itemPlanner.Tick(1f);
+                province.cityPlanner.Tick(Calenda.DaysPerMonth * Calenda.SecondsPerDay);
+                province.itemPlanner.Tick(Calenda.DaysPerMonth * Calenda.SecondsPerDay);
             }
 
         }

@@ -216,8 +216,8 @@ public class ActorTests
 
         // Founding the first nation takes the species out of the primitive era, and its cities
         // then offer the stone-era buildings; a second founding advances nothing.
-        Actor founder = Spawn("human", land + new Vector3(-6f, 0f, 0f));
-        Actor second = Spawn("human", land + new Vector3(6f, 0f, 0f));
+        Actor founder = Spawn("human", land);
+        Actor second = Spawn("human", land + new Vector3(16f, 0f, 0f));
         Host.Frame();
         Assert.Equal(Era.Primitive, founder.species.currentEra);
         Assert.True(founder.TryFoundNation());

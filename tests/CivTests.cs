@@ -15,7 +15,7 @@ public class CivTests : System.IDisposable
 
     /// <summary>
     /// Loads the World scene, runs its first frame (the map is generated), fells every tree, and
-    /// returns the centre of a nation cell whose four neighbours are all grass. The calendar
+    /// returns the centre of a nation cell whose middle is land, five cells each way. The calendar
     /// stands still but in Days.
     /// </summary>
     static Vector3 StartWorld()
@@ -30,15 +30,18 @@ public class CivTests : System.IDisposable
             TreeManager.Instance.RemoveTree(tree);
 
         Tilemap nations = NationGrid.Instance.nationTilemap;
-        for (int x = 2; x < 30; x++)
-            for (int y = 2; y < 30; y++)
+        for (int x = 1; x < 7; x++)
+            for (int y = 1; y < 7; y++)
             {
-                var c = new Vector3Int(x, y, 0);
-                var around = new[] { c, c + Vector3Int.up, c + Vector3Int.down, c + Vector3Int.left, c + Vector3Int.right };
-                if (around.All(n => MapBox.instance.GetBiomeAtWorldPosition(nations.GetCellCenterWorld(n))?.id == "grass"))
-                    return nations.GetCellCenterWorld(c);
+                Vector3 centre = nations.GetCellCenterWorld(new Vector3Int(x, y, 0));
+                bool land = true;
+                for (int dx = -5; dx <= 5; dx++)
+                    for (int dy = -5; dy <= 5; dy++)
+                        land &= MapBox.instance.GetBiomeAtWorldPosition(centre + new Vector3(dx, dy, 0f))?.isOceanBiome == false;
+                if (land)
+                    return centre;
             }
-        throw new System.InvalidOperationException("no grass");
+        throw new System.InvalidOperationException("no land");
     }
 
     static ItemArtifact Item(string id) => ArtifactManager.Instance.Get<ItemArtifact>(id);
@@ -69,7 +72,7 @@ public class CivTests : System.IDisposable
         for (int i = 0; i < 20; i++)
         {
             Settler(at);
-            Host.Wait(5.5f);
+            Host.Wait(1f);
             Actor found = province.population.Find(a => a.profession?.id == profession);
             if (found != null) return found;
         }
@@ -103,11 +106,12 @@ public class CivTests : System.IDisposable
         Host.Frame();
         Assert.Contains($"  ▶  {nation.name}   ·   {founder.actorName}", Host.DrawnTexts);
 
-        Actor joiner = Settler(land + new Vector3(3f, 0f, 0f));
-        Host.Wait(5.5f);
-        Assert.Same(capital, joiner.province);
-        Assert.Contains(joiner, capital.population);
-        Assert.NotNull(joiner.profession);
+        // Settlers of its species near it join it on their first look round, each with a profession.
+        var joiners = Enumerable.Range(0, 4).Select(i => Settler(land + new Vector3(i - 1.5f, 2f, 0f))).ToList();
+        Host.Wait(1f);
+        Assert.All(joiners, j => Assert.Same(capital, j.province));
+        Assert.All(joiners, j => Assert.NotNull(j.profession));
+        Assert.Equal(5, capital.population.Count);
         Assert.Single(NationManager.Instance.nations);
     }
 
@@ -119,14 +123,21 @@ public class CivTests : System.IDisposable
         Province capital = nation.provinces[0];
         ItemArtifact gold = Item("gold");
 
-        // Grass costs 50 gold a tile: a day claims one neighbour and takes its cost.
-        capital.inventory.Add(gold, 99);
+        // A day claims the dearest neighbour and takes its biome's cost.
+        ItemArtifact wood = Item("wood");
+        capital.inventory.Add(gold, 50_000);
+        capital.inventory.Add(wood, 50_000);
         Days(1);
         Assert.Equal(2, capital.claimedTiles.Count);
-        Assert.Equal(49, capital.inventory.GetCount(gold));
+        Vector3Int claimed = capital.claimedTiles.First(c => c != NationGrid.Instance.WorldToNationCell(land));
+        var cost = MapBox.instance.GetBiomeAtWorldPosition(NationGrid.Instance.nationTilemap.GetCellCenterWorld(claimed)).expansionCosts.Single();
+        Assert.Equal(50_000 - cost.amount, capital.inventory.GetCount(Item(cost.resourceId)));
         Assert.All(capital.claimedTiles, c => Assert.True(NationGrid.Instance.IsClaimed(c)));
 
-        // What it cannot pay for, it neither claims nor pays for.
+        // What it cannot pay for in full (every tile costs 50 or more), it neither claims nor
+        // pays for.
+        capital.inventory.Remove(gold, capital.inventory.GetCount(gold) - 49);
+        capital.inventory.Remove(wood, capital.inventory.GetCount(wood));
         Days(1);
         Assert.Equal(2, capital.claimedTiles.Count);
         Assert.Equal(49, capital.inventory.GetCount(gold));
@@ -138,7 +149,7 @@ public class CivTests : System.IDisposable
             Days(1);
         Assert.True(nation.leader.blackboard.TryGet("missionary_target", out target));
         Vector3Int away = NationGrid.Instance.WorldToNationCell(target) - capital.GetCenterTile();
-        Assert.True(Mathf.Abs(away.x) >= 19 && Mathf.Abs(away.y) >= 19);
+        Assert.True(Mathf.Abs(away.x) >= 15 && Mathf.Abs(away.y) >= 15);
 
         // Its last person gone, the nation is abandoned the next day: tiles and nameplate go.
         var tiles = capital.claimedTiles.ToList();
@@ -174,17 +185,18 @@ public class CivTests : System.IDisposable
         Assert.Equal(500, buyer.inventory.GetCount(gold));
         Assert.True(buyer.blackboard.TryGet("home_pending", out bool pending) && pending);
 
-        // A rich treasury claims land day by day; the wood pays for the hut.
-        capital.inventory.Add(gold, 1_000_000);
-        capital.inventory.Add(Item("wood"), 30);
-        Days(3);
         Actor worker = JoinAs(capital, land + new Vector3(1f, 1f, 0f), "construction_worker");
 
-        // At the month's turn the planner orders the buyer's hut; not yet housed, it pays no tax.
+        // At the month's turn there is no wood for a hut; the buyer, not yet housed, pays no tax.
         Days(Calenda.DaysPerMonth - Calenda.Day + 1);
+        Assert.Empty(capital.cityPlanner.Orders);
+        Assert.Equal(500, buyer.inventory.GetCount(gold));
+
+        // With wood in stock, the next month's plan orders the buyer's hut.
+        capital.inventory.Add(Item("wood"), 30);
+        Days(Calenda.DaysPerMonth);
         ConstructionOrder hut = Assert.Single(capital.cityPlanner.Orders, o => o.requester == buyer);
         Assert.Equal("hut", hut.building.id);
-        Assert.Equal(500, buyer.inventory.GetCount(gold));
 
         Host.Wait(30f);
         Assert.True(buyer.blackboard.TryGet("home", out BuildingInstance home));
@@ -208,7 +220,7 @@ public class CivTests : System.IDisposable
         capital.cityPlanner.buildings.Add(BuildingManager.Instance.SpawnBuilding(
             ArtifactManager.Instance.Get<BuildingArtifact>("stonefactory"), site, MapBox.instance.tilemap));
         capital.inventory.Add(Item("wood"), 50);
-        Actor worker = JoinAs(capital, land + new Vector3(1f, 1f, 0f), "factory_worker");
+        JoinAs(capital, land + new Vector3(1f, 1f, 0f), "factory_worker");
 
         Days(Calenda.DaysPerMonth - Calenda.Day + 1);
         Assert.Equal(10, capital.itemPlanner.Orders.Count);
@@ -218,21 +230,5 @@ public class CivTests : System.IDisposable
         Assert.Empty(capital.itemPlanner.Orders);
         Assert.Equal(10, capital.inventory.GetCount(Item("axe")));
         Assert.Equal(0, capital.inventory.GetCount(Item("wood")));
-    }
-}
-
-public class CivDebug
-{
-    [Fact]
-    public void Dbg()
-    {
-        Host.Reset(); Scenes.Register(); Host.LoadScene("World"); Host.Frame();
-        var hs = new[] { ActorManager.Instance.Spawn("human", new Vector3(64, 64, 0)), ActorManager.Instance.Spawn("human", new Vector3(66, 64, 0)), ActorManager.Instance.Spawn("human", new Vector3(64, 66, 0)) };
-        System.Console.WriteLine("DBG walk " + MapBox.instance.IsWalkable(new Vector3(64, 64, 0)) + " trees " + TreeManager.Instance._trees.Count);
-        for (int t = 0; t < 12; t++)
-        {
-            Host.Wait(10f);
-            System.Console.WriteLine("DBG t" + t + " " + string.Join(" | ", hs.Select(a => a.position + " " + AIActivity.Get(a) + " wood " + a.inventory.GetCount(ArtifactManager.Instance.Get<ItemArtifact>("wood")) + " dead " + a.IsDead + " prov " + (a.province != null))) + " drops " + ResourceDropManager.Instance.GetAllDrops().Count);
-        }
     }
 }

@@ -240,7 +240,7 @@ public class WorldTests
         NationGrid grid = NationGrid.Instance;
         Vector3Int cell = grid.WorldToNationCell(founder.position);
 
-        Assert.Equal(new Vector3Int(16, 16, 0), cell);
+        Assert.Equal(new Vector3Int(4, 4, 0), cell);
         Assert.True(grid.IsClaimed(cell));
         Assert.Equal(cell, province.GetCenterTile());
         Assert.NotNull(province.campfire);
