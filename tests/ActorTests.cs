@@ -12,41 +12,7 @@ using Xunit;
 /// </summary>
 public class ActorTests
 {
-    /// <summary>
-    /// Loads the World scene, runs its first frame (the map is generated), fells every tree and
-    /// returns the centre of a wide patch of land. Actors of an earlier test are killed first:
-    /// their manager stays subscribed to the calendar's days.
-    /// </summary>
-    static Vector3 StartWorld()
-    {
-        if (ActorManager.Instance != null)
-            foreach (Actor old in ActorManager.Instance.GetAllActors().ToList())
-                old.Die();
-        Host.Reset();
-        Random.InitState(7);
-        Calenda.SetTimeScale(1f);
-        Scenes.Register();
-        Host.LoadScene("World");
-        Host.Frame();
-        foreach (var tree in TreeManager.Instance._trees.Values.ToList())
-            TreeManager.Instance.RemoveTree(tree);
-
-        var map = MapBox.instance;
-        for (int x = 8; x < map.width - 8; x++)
-            for (int y = 8; y < map.height - 8; y++)
-                if (IsLand(map, x, y, 8))
-                    return map.tilemap.GetCellCenterWorld(new Vector3Int(x, y, 0));
-        throw new System.InvalidOperationException("no land on the map");
-    }
-
-    static bool IsLand(MapBox map, int x, int y, int clear)
-    {
-        for (int dx = -clear; dx <= clear; dx++)
-            for (int dy = -clear; dy <= clear; dy++)
-                if (!map.IsWalkable(map.tilemap.GetCellCenterWorld(new Vector3Int(x + dx, y + dy, 0))))
-                    return false;
-        return true;
-    }
+    static Vector3 StartWorld() => TestWorld.Start(7, 8, 8);
 
     static Actor Spawn(string id, Vector3 at, Gender gender = Gender.Male)
     {

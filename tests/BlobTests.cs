@@ -13,37 +13,13 @@ using Xunit;
 public class BlobTests
 {
     /// <summary>
-    /// Loads the World scene as Play does, runs its first frame (the map is generated), fells every
-    /// tree and clears the blob gathering points, and returns the centre of a wide patch of land.
+    /// The World scene on a wide patch of land, with the blob gathering points cleared.
     /// </summary>
     static Vector3 StartWorld()
     {
-        Host.Reset();
-        Random.InitState(7);
         ActorManager.BlobMassPosition = Vector3.zero;
         ActorManager.BlobmegaMassPosition = Vector3.zero;
-        Scenes.Register();
-        Host.LoadScene("World");
-        Host.Frame();
-        foreach (var tree in TreeManager.Instance._trees.Values.ToList())
-            TreeManager.Instance.RemoveTree(tree);
-
-        var map = MapBox.instance;
-        for (int clear = 10; clear >= 5; clear--)
-            for (int x = clear; x < map.width - clear; x++)
-                for (int y = clear; y < map.height - clear; y++)
-                    if (IsLand(map, x, y, clear))
-                        return map.tilemap.GetCellCenterWorld(new Vector3Int(x, y, 0));
-        throw new System.InvalidOperationException("no land on the map");
-    }
-
-    static bool IsLand(MapBox map, int x, int y, int clear)
-    {
-        for (int dx = -clear; dx <= clear; dx++)
-            for (int dy = -clear; dy <= clear; dy++)
-                if (!map.IsWalkable(map.tilemap.GetCellCenterWorld(new Vector3Int(x + dx, y + dy, 0))))
-                    return false;
-        return true;
+        return TestWorld.Start(7, 10, 5);
     }
 
     static List<Actor> Spawn(string id, Vector3 centre, int count, float radius)

@@ -10,41 +10,11 @@ using Xunit;
 /// </summary>
 public class LifeTests
 {
-    /// <summary>
-    /// Loads the World scene, runs its first frame (the map is generated), fells every tree and
-    /// returns the centre of a wide patch of land. Actors of an earlier test are killed first:
-    /// their manager stays subscribed to the calendar's days.
-    /// </summary>
     static Vector3 StartWorld()
     {
-        if (ActorManager.Instance != null)
-            foreach (Actor old in ActorManager.Instance.GetAllActors().ToList())
-                old.Die();
-        Host.Reset();
-        Random.InitState(11);
-        Calenda.SetTimeScale(1f);
-        Scenes.Register();
-        Host.LoadScene("World");
+        Vector3 land = TestWorld.Start(11, 8, 8);
         Host.Frame();
-        foreach (var tree in TreeManager.Instance._trees.Values.ToList())
-            TreeManager.Instance.RemoveTree(tree);
-        Host.Frame();
-
-        var map = MapBox.instance;
-        for (int x = 8; x < map.width - 8; x++)
-            for (int y = 8; y < map.height - 8; y++)
-                if (IsLand(map, x, y, 8))
-                    return map.tilemap.GetCellCenterWorld(new Vector3Int(x, y, 0));
-        throw new System.InvalidOperationException("no land on the map");
-    }
-
-    static bool IsLand(MapBox map, int x, int y, int clear)
-    {
-        for (int dx = -clear; dx <= clear; dx++)
-            for (int dy = -clear; dy <= clear; dy++)
-                if (!map.IsWalkable(map.tilemap.GetCellCenterWorld(new Vector3Int(x + dx, y + dy, 0))))
-                    return false;
-        return true;
+        return land;
     }
 
     static Actor Spawn(string id, Vector3 at) => ActorManager.Instance.Spawn(id, at);
