@@ -209,24 +209,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A random point inside (or on) the circle of radius 1.
-        /// </summary>
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 p = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                    if (p.sqrMagnitude <= 1f)
-                    {
-                        return p;
-                    }
-                }
-            }
-        }
-
-        /// <summary>
         /// A random point inside (or on) the sphere of radius 1.
         /// </summary>
         public static Vector3 insideUnitSphere
