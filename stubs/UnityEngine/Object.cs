@@ -199,7 +199,7 @@ namespace UnityEngine
                     if (field.IsInitOnly && !engineType) continue;
                     if (!engineType && !IsSerializedField(field)) continue;
                     object value = field.GetValue(source);
-                    field.SetValue(target, engineType ? CopyEngineValue(value, map, 0) : CopyValue(value, map, 0));
+                    field.SetValue(target, CopyValue(value, map, 0, engineType));
                 }
             }
         }
@@ -224,47 +224,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A script field's value: references into the copied hierarchy point at their copies, lists and
-        /// serializable classes are copied, events come back empty, other objects are shared.
+        /// A field's value: references into the copied hierarchy point at their copies, lists are
+        /// copied, events come back empty and run-time listeners (delegates) are dropped. A script's
+        /// serializable classes are copied by their serialized fields; the engine's own helper objects
+        /// and dictionaries whole, while other objects they hold are shared.
         /// </summary>
-        private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
-        {
-            if (value is null) return null;
-            if (value is Object obj) return map.TryGetValue(obj, out Object copy) ? copy : value;
-            if (IsEngineEvent(value.GetType())) return Activator.CreateInstance(value.GetType());
-            Type type = value.GetType();
-            if (type.IsPrimitive || type.IsEnum || value is string || type.IsValueType) return value;
-            if (depth > 10) return null;
-            if (value is Array array)
-            {
-                Array copy = Array.CreateInstance(type.GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map, depth + 1), i);
-                return copy;
-            }
-            if (value is IList list && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var copy = (IList)Activator.CreateInstance(type);
-                foreach (object item in list) copy.Add(CopyValue(item, map, depth + 1));
-                return copy;
-            }
-            object instance = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
-                ? Activator.CreateInstance(type, true)
-                : RuntimeHelpers.GetUninitializedObject(type);
-            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-            {
-                foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (IsSerializedField(field)) field.SetValue(instance, CopyValue(field.GetValue(value), map, depth + 1));
-                }
-            }
-            return instance;
-        }
-
-        /// <summary>
-        /// A value held by one of the engine's own components: collections and engine helper objects are
-        /// copied, events come back empty, run-time listeners (delegates) are dropped.
-        /// </summary>
-        private static object CopyEngineValue(object value, Dictionary<Object, Object> map, int depth)
+        private static object CopyValue(object value, Dictionary<Object, Object> map, int depth, bool engine)
         {
             if (value is null) return null;
             if (value is Object obj) return map.TryGetValue(obj, out Object copy) ? copy : value;
@@ -272,32 +237,34 @@ namespace UnityEngine
             if (type.IsPrimitive || type.IsEnum || value is string || type.IsValueType) return value;
             if (value is Delegate) return null;
             if (IsEngineEvent(type)) return Activator.CreateInstance(type);
-            if (depth > 10) return value;
+            if (depth > 10) return engine ? value : null;
             if (value is Array array)
             {
                 Array copy = Array.CreateInstance(type.GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++) copy.SetValue(CopyEngineValue(array.GetValue(i), map, depth + 1), i);
+                for (int i = 0; i < array.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map, depth + 1, engine), i);
                 return copy;
             }
             if (value is IList list && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var copy = (IList)Activator.CreateInstance(type);
-                foreach (object item in list) copy.Add(CopyEngineValue(item, map, depth + 1));
+                foreach (object item in list) copy.Add(CopyValue(item, map, depth + 1, engine));
                 return copy;
             }
-            if (value is IDictionary dictionary && type.IsGenericType)
+            if (engine && value is IDictionary dictionary && type.IsGenericType)
             {
                 var copy = (IDictionary)Activator.CreateInstance(type);
-                foreach (DictionaryEntry entry in dictionary) copy[entry.Key] = CopyEngineValue(entry.Value, map, depth + 1);
+                foreach (DictionaryEntry entry in dictionary) copy[entry.Key] = CopyValue(entry.Value, map, depth + 1, true);
                 return copy;
             }
-            if (type.Assembly != EngineAssembly) return value;
-            object instance = RuntimeHelpers.GetUninitializedObject(type);
+            if (engine && type.Assembly != EngineAssembly) return value;
+            object instance = !engine && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(type, true)
+                : RuntimeHelpers.GetUninitializedObject(type);
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    field.SetValue(instance, CopyEngineValue(field.GetValue(value), map, depth + 1));
+                    if (engine || IsSerializedField(field)) field.SetValue(instance, CopyValue(field.GetValue(value), map, depth + 1, engine));
                 }
             }
             return instance;
