@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using EngineHost;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The start's input commands (one a line); each one feeds the stand-in's host.
@@ -34,6 +35,12 @@ public static class Commands
             case "scroll": Host.Scroll(F(a[0])); break;
             case "button":
                 if (!Host.ClickButton(rest)) Console.WriteLine($"no button '{rest}'");
+                break;
+            case "slider":
+                // As a drag would: the value is clamped, rounded when whole numbers, and raises onValueChanged.
+                Slider slider = Host.Find(a[0])?.GetComponent<Slider>();
+                if (slider == null || !slider.isActiveAndEnabled) Console.WriteLine($"no slider '{a[0]}'");
+                else slider.value = F(a[1]);
                 break;
             case "hover":
                 if (!Host.Hover(rest)) Console.WriteLine($"nothing to hover named '{rest}'");

@@ -5,6 +5,7 @@ using MapGen;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.Tilemaps;
 using UnityEngine.UI;
 
@@ -111,6 +112,7 @@ public static class Scenes
         nationGrid.AddComponent<NationGrid>().nationTilemap = Add<Tilemap>("NationTilemap", nationGrid.transform);
 
         var godpowers = Root("GodpowersManager").AddComponent<GodpowersManager>();
+        Root("EventSystem").AddComponent<EventSystem>();
 
         GameObject canvas = Canvas("Canvas");
         Tabs tabs = BuildTabs(canvas.transform);
@@ -132,16 +134,20 @@ public static class Scenes
 
     /// <summary>
     /// Tabs and its three prefabs: a container with its Panel/Panel grid, a tab button, a button.
+    /// The tabs stand at the screen's right edge: the content panel waits off-screen and slides in
+    /// by openX, under the row of tab buttons.
     /// </summary>
     static Tabs BuildTabs(Transform canvas)
     {
         var tabs = Add<Tabs>("Tabs", canvas);
+        tabs.transform.localPosition = new Vector3(1210f, 0f, 0f);
         tabs.tabButtonPanel = Child("TabButtons", tabs.transform).transform;
+        tabs.tabButtonPanel.localPosition = new Vector3(-500f, 380f, 0f);
         tabs.tabContentPanel = Add<Image>("TabContent", tabs.transform).rectTransform;
         tabs.tabContentPanel.sizeDelta = new Vector2(500f, 600f);
         tabs.tabContentRoot = Add<RectTransform>("TabContentRoot", tabs.tabContentPanel);
-        Button("previousTabButton", tabs.transform, tabs.PreviousTab);
-        Button("nextTabButton", tabs.transform, tabs.NextTab);
+        Button("previousTabButton", tabs.transform, tabs.PreviousTab).transform.localPosition = new Vector3(-650f, 380f, 0f);
+        Button("nextTabButton", tabs.transform, tabs.NextTab).transform.localPosition = new Vector3(-350f, 380f, 0f);
 
         GameObject container = Prefab("TabContainer");
         container.AddComponent<RectTransform>();
@@ -162,9 +168,13 @@ public static class Scenes
         return tabs;
     }
 
+    /// <summary>
+    /// The god power panel at the bottom of the screen.
+    /// </summary>
     static void BuildGodPowerUI(Transform canvas)
     {
         var ui = Add<GodPowerUI>("GodPowerUI", canvas);
+        ui.transform.localPosition = new Vector3(0f, -480f, 0f);
         ui.panel = Add<Image>("GodPowerPanel", ui.transform).rectTransform;
         ui.nameText = Add<TextMeshProUGUI>("GodPowerName", ui.panel);
         ui.closeButton = Button("godPowerCloseButton", ui.panel, null);
@@ -178,20 +188,35 @@ public static class Scenes
         tooltips.tooltipPanel = Add<Image>("TooltipPanel", tooltips.tooltipCanvas.transform).rectTransform;
         tooltips.titleText = Add<TextMeshProUGUI>("TooltipTitle", tooltips.tooltipPanel);
         tooltips.descriptionText = Add<TextMeshProUGUI>("TooltipDescription", tooltips.tooltipPanel);
+        // The texts fill the panel, which Tooltips keeps beside the pointer, not under it.
+        foreach (TMP_Text text in new[] { tooltips.titleText, tooltips.descriptionText })
+        {
+            text.rectTransform.anchorMin = Vector2.zero;
+            text.rectTransform.anchorMax = Vector2.one;
+            text.rectTransform.sizeDelta = Vector2.zero;
+        }
     }
 
+    /// <summary>
+    /// The day bar and the date at the top of the screen.
+    /// </summary>
     static void BuildCalendaUI(Transform canvas)
     {
         var ui = Add<CalendaUI>("CalendaUI", canvas);
+        ui.transform.localPosition = new Vector3(0f, 480f, 0f);
         Image fill = Add<Image>("DayBarFill", Add<Image>("DayBar", ui.transform).transform);
         fill.rectTransform.sizeDelta = new Vector2(200f, 20f);
         Set(ui, "dayBarFill", fill);
         Set(ui, "dateText", Add<TextMeshProUGUI>("DateText", ui.transform));
     }
 
+    /// <summary>
+    /// The quick menu in the lower left corner, shown while an actor is selected.
+    /// </summary>
     static void BuildQuickMenu(Transform canvas)
     {
         var menu = Add<ActorQuickMenu>("ActorQuickMenu", canvas);
+        menu.transform.localPosition = new Vector3(-760f, -340f, 0f);
         menu.mainVisualPanel = Add<Image>("QuickMenuPanel", menu.transform).gameObject;
         Transform panel = menu.mainVisualPanel.transform;
         menu.mainVisualPanel.SetActive(false);

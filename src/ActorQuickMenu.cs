@@ -45,7 +45,6 @@ public class ActorQuickMenu : MonoBehaviour
             return;
         }
 
-        SelectedActor = actor;
         currentActor = actor;
 
         if (mainVisualPanel != null)
@@ -57,6 +56,7 @@ public class ActorQuickMenu : MonoBehaviour
 
         UpdateStats();
         SetupFollowCamera();
+        SelectedActor = actor;
     }
 
     void UpdateStats()

@@ -4,10 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Loads every assembly in the Mods folder beside the game and, once the ArtifactManager exists,
-/// registers the artifact libraries found in them, in Priority order as the game's own.
+/// Loads every assembly in the Mods folder beside the game and, after the first scene load that
+/// finds the ArtifactManager, registers the artifact libraries found in them, in Priority order as
+/// the game's own.
 /// </summary>
 public class ModLoader : MonoBehaviour
 {
@@ -26,13 +28,21 @@ public class ModLoader : MonoBehaviour
             mods.Add(Assembly.LoadFrom(file));
             Debug.Log("[ModLoader] Loaded mod " + Path.GetFileName(file));
         }
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
     }
 
     /// <summary>
-    /// Waits for the ArtifactManager, then registers once. The mods' libraries run after the
-    /// game's, so a mod's artifact overwrites a game artifact with the same id.
+    /// Registers once, when a loaded scene has the ArtifactManager: the scene's objects have woken
+    /// but none has started, so the tabs and the map are built with the mods' artifacts. The mods'
+    /// libraries run after the game's, so a mod's artifact overwrites a game artifact with the same
+    /// id.
     /// </summary>
-    void Update()
+    void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (registered || ArtifactManager.Instance == null)
             return;

@@ -154,12 +154,14 @@ public class BlobTests
             Object.DontDestroyOnLoad(loader);
             Assert.Contains(logs, l => l.Contains("TestMod.dll"));
 
-            // The loader waits for the catalogue, then adds the mod's library to it.
-            Host.Frame();
-            new GameObject("ArtifactManager").AddComponent<ArtifactManager>();
+            // The World scene's catalogue gets the mod's library before Tabs builds its buttons.
+            Scenes.Register();
+            Host.LoadScene("World");
             Host.Frame();
             Assert.Equal("Mod Critter", ArtifactManager.Instance.Get<ActorArtifact>("mod_critter").displayName);
             Assert.NotNull(ArtifactManager.Instance.Get<ActorArtifact>("blob"));
+            Assert.True(Host.ClickButton("spawningButton") && Host.ClickButton("modcritterspawn"));
+            Assert.True(GodpowersManager.Instance.IsActive("godpower_mod_critter"));
         }
         finally
         {

@@ -123,7 +123,7 @@ public class StartTests
 
         Run("button disastersButton", "button actoreraser", "button godPowerBrushButton");
         Assert.True(Windows.Instance.IsOpen("brushes"));
-        Host.Find("brushSizeSlider").GetComponent<Slider>().value = 5f;
+        Run("slider brushSizeSlider 5.4");
         Assert.Equal(5, GodpowersManager.Instance.currentBrushSize);
     }
 
@@ -140,6 +140,9 @@ public class StartTests
             Assert.Equal(kind, Assert.Single(ActorManager.Instance.GetActorsByTile(cell)).Artifact.id);
             x += 4;
         }
+        // The open tab panel covers the map under it: the click stays on the UI.
+        Run("mouse 1670 540", "click", "frames 1");
+        Assert.Equal(3, ActorManager.Instance.GetAllActors().Count);
     }
 
     [Fact]
@@ -148,6 +151,8 @@ public class StartTests
         Load("World");
         var centre = new Vector3Int(64, 64, 0);
         Actor inside = ActorManager.Instance.Spawn("human", new Vector3(65.5f, 65.5f, 0f));
+        // One stands under the pointer, where hovering it shows its tooltip.
+        Actor under = ActorManager.Instance.Spawn("human", new Vector3(64.5f, 64.5f, 0f));
         Actor outside = ActorManager.Instance.Spawn("human", new Vector3(67.5f, 64.5f, 0f));
         if (!TreeManager.Instance._trees.ContainsKey(centre))
             TreeManager.Instance.SpawnTree(ArtifactManager.Instance.Get<TreeArtifact>("whip"), centre, MapBox.instance.tilemap, MapBox.instance.transform);
@@ -157,7 +162,7 @@ public class StartTests
         Assert.False(outside.HasIllness("necrotic_plague"));
 
         Run("button actoreraser", "click");
-        Assert.True(inside.IsDead);
+        Assert.True(inside.IsDead && under.IsDead);
         Assert.False(outside.IsDead);
 
         Run("button treeeraser", "click", "frames 1");

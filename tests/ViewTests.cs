@@ -53,6 +53,7 @@ public class ViewTests
     public void J23_ActorHoveredClicked_QuickMenuCentringActorWindowAndTraitToggle()
     {
         Actor actor = StillHuman(StartWorld(10f, 6f));
+        Actor other = StillHuman(actor.position + new Vector3(3f, 0f, 0f));
         string stats = $"Name: {actor.actorName}\nGender: {actor.gender}\nHP: ";
 
         // Hovered: highlighted, and the tooltip shows name, gender and HP.
@@ -78,6 +79,13 @@ public class ViewTests
         Assert.True(Shows(actor.actorName) && Shows(AIActivity.Get(actor)) && Shows("45 / 50") && Shows(actor.emotion.CurrentEmotion ?? "Neutral"));
         Vector3 follow = Host.Find("QuickMenuCamera_" + actor.actorName).transform.position;
         Assert.Equal(new Vector2(actor.position.x, actor.position.y), new Vector2(follow.x, follow.y));
+
+        // Selected, it keeps its view when zoomed out to far mode, where the others lose theirs.
+        Host.Scroll(-50f);
+        Host.Wait(2f);
+        Assert.Equal(GameRenderMode.FarMode, RenderModeSystem.Instance.CurrentMode);
+        Assert.NotNull(Host.Find(actor.actorName));
+        Assert.Null(Host.Find(other.actorName));
 
         // Centring eases the main camera onto the actor.
         Assert.True(Host.ClickButton("quickMenuCenterButton"));

@@ -14,6 +14,11 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>
+    /// A callback with two arguments, as SceneManager.sceneLoaded takes.
+    /// </summary>
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    /// <summary>
     /// The list of run-time listeners shared by the event kinds.
     /// </summary>
     public abstract class UnityEventBase

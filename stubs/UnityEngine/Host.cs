@@ -6,6 +6,7 @@ using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -44,7 +45,8 @@ namespace EngineHost
 
         /// <summary>
         /// Destroys every live object not kept by DontDestroyOnLoad (at once), then runs the scene's builder;
-        /// objects it creates wake as they are added. An unknown name logs an error and loads nothing.
+        /// objects it creates wake as they are added, then SceneManager.sceneLoaded is raised. An unknown name
+        /// logs an error and loads nothing.
         /// </summary>
         public static void LoadScene(string name)
         {
@@ -58,6 +60,7 @@ namespace EngineHost
                 if (go.IsLive && go.transform.parentValue is null && !go.keptOnLoad) DestroyNow(go);
             }
             build();
+            SceneManager.RaiseSceneLoaded();
         }
 
         internal static void QueueScene(string name)
