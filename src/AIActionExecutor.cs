@@ -33,9 +33,13 @@ public static class AIActionExecutor
                 MoveToward(actor, intent.target, dt);
                 break;
             case AIIntentType.Wander:
-                // The proposing behavior's target is where the wander heads.
-                actor.blackboard.Set<Vector3>("wanderTarget", intent.target);
+                // The proposing behavior's target is where the wander heads, unless a blocked step
+                // dropped it: then Wander picks its own until the behavior names another.
+                if (!actor.blackboard.TryGet<Vector3>("blockedTarget", out var blocked) || blocked != intent.target)
+                    actor.blackboard.Set<Vector3>("wanderTarget", intent.target);
                 Wander(actor, dt);
+                if (!actor.blackboard.TryGet<Vector3>("wanderTarget", out _))
+                    actor.blackboard.Set<Vector3>("blockedTarget", intent.target);
                 break;
             case AIIntentType.Talk:
                 Talk(actor, intent, dt);

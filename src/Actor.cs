@@ -111,7 +111,8 @@ public class Actor
 
     /// <summary>
     /// Nothing happens once dead, and an egg only waits to hatch. Needs change, then the AI
-    /// chooses an intent and carries it out.
+    /// chooses an intent and carries out the stored one. It stays stored, so a sleeper's Sleep
+    /// intent holds until AdvanceOneDay wakes it.
     /// </summary>
     public void Tick(float dt)
     {
@@ -136,7 +137,7 @@ public class Actor
 
         controller.Tick(dt);
 
-        if (IntentResolver.Resolve(this, out AIIntent intent))
+        if (blackboard.TryGet("intent", out AIIntent intent))
             AIActionExecutor.Execute(this, intent, dt);
     }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using EngineHost;
 using MapGen;
 using UnityEngine;
@@ -34,6 +35,9 @@ public class ActorTests
 
     static List<Actor> All(string id) => ActorManager.Instance.GetAllActors().Where(a => a.Artifact.id == id).ToList();
 
+    static object Field(object target, string name) =>
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+
     [Fact]
     public void J12_NeedsIntentsWalkingSleepWakingAndDeath()
     {
@@ -55,17 +59,24 @@ public class ActorTests
         Assert.Equal("relaxing", AIActivity.Get(human));
         Assert.True(human.needs.stress < 68f);
 
-        // Exhausted, it falls asleep on the spot for 15-40 days and wakes when they are over.
+        // Exhausted, it falls asleep on the spot for 15-40 days. Rested or not, it neither moves
+        // nor does anything else until they are over, then wakes and goes on.
         human.needs.stress = 0f;
         human.needs.fatigue = 95f;
         Host.Frames(2);
         Assert.True(human.sleeping);
         Assert.True(human.blackboard.TryGet("sleepDaysRemaining", out int days) && days >= 15 && days <= 40);
+        string asleep = AIActivity.Get(human);
+        Vector3 bed = human.position;
         human.needs.fatigue = 0f;
         Days(days - 2);
         Assert.True(human.sleeping);
+        Assert.Equal(bed, human.position);
+        Assert.Equal(asleep, AIActivity.Get(human));
         Days(3);
         Assert.False(human.sleeping);
+        Host.Frame();
+        Assert.NotEqual(asleep, AIActivity.Get(human));
 
         // Lost health is reported at once; death follows on the next tick, once.
         var damage = new List<int>();
@@ -81,6 +92,31 @@ public class ActorTests
         Assert.Equal(1, deaths);
         Assert.DoesNotContain(human, ActorManager.Instance.GetAllActors());
         Assert.DoesNotContain(human, human.species.members);
+    }
+
+    [Fact]
+    public void AnIdleCreatureWhoseRoamTargetIsOnWaterKeepsMovingOnLand()
+    {
+        Vector3 land = StartWorld();
+        Actor human = Spawn("human", land);
+        Vector3 water = land;
+        while (MapBox.instance.IsWalkable(water))
+            water.x += 1f;
+        object controller = Field(human, "controller");
+        CoreBehavior core = ((List<AIBehavior>)Field(controller, "_behaviors")).OfType<CoreBehavior>().Single();
+        typeof(CoreBehavior).GetField("roamTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(core, water);
+        typeof(CoreBehavior).GetField("initialized", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(core, true);
+
+        // It walks to the coast, is blocked there, and roams on along the land instead.
+        Host.Wait(20f);
+        var seen = new HashSet<Vector3>();
+        for (int i = 0; i < 10; i++)
+        {
+            Host.Wait(2f);
+            Assert.True(MapBox.instance.IsWalkable(human.position));
+            seen.Add(human.position);
+        }
+        Assert.True(seen.Count >= 8);
     }
 
     [Fact]

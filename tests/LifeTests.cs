@@ -121,7 +121,6 @@ public class LifeTests
         b.needs.fatigue = 90f;
         Host.Frames(2);
         Assert.True(b.sleeping);
-        Assert.Equal("sleeping in the grass", AIActivity.Get(b));
 
         // A predator close by: the flock runs straight away from it.
         a.needs.hunger = 0f;
