@@ -14,7 +14,6 @@ using UnityEngine.SceneManagement;
 public class ModLoader : MonoBehaviour
 {
     private readonly List<Assembly> mods = new List<Assembly>();
-    private bool registered;
 
     void Awake()
     {
@@ -44,9 +43,9 @@ public class ModLoader : MonoBehaviour
     /// </summary>
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (registered || ArtifactManager.Instance == null)
+        if (ArtifactManager.Instance == null)
             return;
-        registered = true;
+        SceneManager.sceneLoaded -= OnSceneLoaded;
 
         // Higher Priority registers first, as in ArtifactManager.
         var libraries = mods.SelectMany(m => m.GetTypes())
