@@ -98,7 +98,7 @@ public class CivTests : System.IDisposable
         Assert.Equal("campfire", capital.campfire.Artifact.id);
         Assert.Equal(0, founder.inventory.GetCount(Item("wood")));
         Assert.Equal(Era.Stone, founder.species.currentEra);
-        Assert.Contains(nation.name, Host.ScreenTexts());
+        Assert.Equal(nation.name, Object.FindObjectOfType<NationNameplate>().nameText.text);
 
         Host.PressKey(KeyCode.F12);
         Host.Wait(1f);

@@ -70,7 +70,7 @@ public class ViewTests
         Host.MousePosition = Vector3.zero;
         Host.Frame();
         PointAt(actor.position);
-        Host.Frame();
+        Host.Frames(2);
         Assert.True(Shows(stats + "45/50"));
 
         // Clicked: the quick menu shows name, activity, health and emotion; its camera follows.

@@ -214,10 +214,12 @@ namespace EngineHost
         /// Moves the pointer onto the first active object with that name: pointer exit goes to the objects
         /// it leaves (the last one and its parents not shared with the new one), pointer enter to the new one
         /// and its parents it was not already over. False (after the exits) when no such object is active.
+        /// On an overlay canvas the mouse goes to the object's middle.
         /// </summary>
         public static bool Hover(string objectName)
         {
             GameObject target = Find(objectName);
+            if (target?.transform is RectTransform rect && OnOverlay(rect)) MousePosition = ScreenPoint(rect, rect.rect.center.x, rect.rect.center.y);
             var chain = new List<GameObject>();
             for (Transform t = target?.transform; t is not null; t = t.parentValue) chain.Add(t.gameObject);
 
@@ -267,7 +269,7 @@ namespace EngineHost
         public static IReadOnlyList<string> DrawnTexts => ImmediateGui.lastDrawn;
 
         /// <summary>
-        /// What the screen shows: the texts of active text elements, then the last frame's DrawnTexts.
+        /// What the screen shows: the texts of active text elements on the screen, then the last frame's DrawnTexts.
         /// </summary>
         public static List<string> ScreenTexts()
         {
@@ -277,12 +279,26 @@ namespace EngineHost
                 if (!go.IsLive || !go.activeInHierarchy) continue;
                 foreach (Component c in go.components)
                 {
-                    if (c is TMP_Text text && text.enabled && !string.IsNullOrEmpty(text.text)) texts.Add(text.text);
+                    if (c is TMP_Text text && text.enabled && !string.IsNullOrEmpty(text.text) && OnScreen(text.rectTransform)) texts.Add(text.text);
                 }
             }
             texts.AddRange(DrawnTexts);
             return texts;
         }
+
+        /// <summary>False for a rect of an overlay canvas that lies wholly off the screen, as a panel slid away.</summary>
+        static bool OnScreen(RectTransform rect)
+        {
+            if (!OnOverlay(rect)) return true;
+            Vector3 min = ScreenPoint(rect, rect.rect.xMin, rect.rect.yMin);
+            Vector3 max = ScreenPoint(rect, rect.rect.xMax, rect.rect.yMax);
+            return max.x >= 0f && min.x <= Screen.width && max.y >= 0f && min.y <= Screen.height;
+        }
+
+        static bool OnOverlay(RectTransform rect) => rect.GetComponentInParent<Canvas>()?.renderMode == RenderMode.ScreenSpaceOverlay;
+
+        /// <summary>The screen pixel of a point given in the rect's own space, on an overlay canvas.</summary>
+        static Vector3 ScreenPoint(RectTransform rect, float x, float y) => rect.position + Vector3.Scale(new Vector3(x, y), rect.lossyScale);
 
         /// <summary>The first active live object with that name; null if none.</summary>
         public static GameObject Find(string name)
