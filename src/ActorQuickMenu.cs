@@ -54,8 +54,8 @@ public class ActorQuickMenu : MonoBehaviour
 
         actorNameText.text = actor.actorName;
 
-        UpdateStats();
         SetupFollowCamera();
+        UpdateStats();
         SelectedActor = actor;
     }
 

@@ -153,6 +153,7 @@ public class StartTests
         Actor inside = ActorManager.Instance.Spawn("human", new Vector3(65.5f, 65.5f, 0f));
         // One stands under the pointer, where hovering it shows its tooltip.
         Actor under = ActorManager.Instance.Spawn("human", new Vector3(64.5f, 64.5f, 0f));
+        under.currentSpeed = 0f;
         Actor outside = ActorManager.Instance.Spawn("human", new Vector3(67.5f, 64.5f, 0f));
         if (!TreeManager.Instance._trees.ContainsKey(centre))
             TreeManager.Instance.SpawnTree(ArtifactManager.Instance.Get<TreeArtifact>("whip"), centre, MapBox.instance.tilemap, MapBox.instance.transform);
@@ -161,7 +162,13 @@ public class StartTests
         Assert.True(inside.HasIllness("necrotic_plague"));
         Assert.False(outside.HasIllness("necrotic_plague"));
 
+        // Erasing the one under the pointer, whose view takes the same click, raises no error.
+        var errors = new System.Collections.Generic.List<string>();
+        Application.LogCallback onLog = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
+        Application.logMessageReceivedThreaded += onLog;
         Run("button actoreraser", "click");
+        Application.logMessageReceivedThreaded -= onLog;
+        Assert.Empty(errors);
         Assert.True(inside.IsDead && under.IsDead);
         Assert.False(outside.IsDead);
 
