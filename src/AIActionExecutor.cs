@@ -92,9 +92,9 @@ public static class AIActionExecutor
     static void Wander(Actor actor, float dt)
     {
         Vector3 wanderTarget;
-        // With no stored target, the origin is used.
+        // With no stored target, the actor's own position is used, so a new one is picked nearby.
         if (!actor.blackboard.TryGet<Vector3>("wanderTarget", out wanderTarget))
-            wanderTarget = Vector3.zero;
+            wanderTarget = actor.position;
 
         float distSqr =
             (actor.position.x - wanderTarget.x) * (actor.position.x - wanderTarget.x) +

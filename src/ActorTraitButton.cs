@@ -89,7 +89,7 @@ public class ActorTraitButton : MonoBehaviour
         if (GetComponentInParent<SpeciesWindow>() == null)
             return;
 
-        var buttons = GetComponentsInParent<ActorTraitButton>();
+        var buttons = GetComponentInParent<SpeciesWindow>().GetComponentsInChildren<ActorTraitButton>();
         foreach (var b in buttons)
             b.Refresh();
     }

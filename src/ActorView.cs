@@ -126,6 +126,8 @@ public class ActorView : MonoBehaviour
 
         // Shadow direction is opposite the light
         Vector2 shadowDir = new Vector2(-sunDir.x, -sunDir.y).normalized;
+        // The flip mirrors this object's x, and so the shadow's local offset and turn.
+        shadowDir.x *= Mathf.Sign(transform.localScale.x);
 
         // For example, intensity 0.5 with multiplier 0.5 gives Lerp(0.2, 1.2, 0.5) × 0.5 = 0.35.
         float stretchScale = Mathf.Lerp(0.2f, 1.2f, i) * shadowScaleMultiplier;
@@ -427,8 +429,8 @@ public class ActorView : MonoBehaviour
     }
 
     /// <summary>
-    /// Only recoilOffset is animated here; UpdateView adds it to the position each frame. It is
-    /// reset to zero at the end so no drift remains.
+    /// recoilOffset and the scale are animated here; UpdateView adds the offset to the position each
+    /// frame. Both are reset at the end so no drift remains.
     /// </summary>
     private IEnumerator DamageRecoil(Vector2 dir)
     {
@@ -458,9 +460,10 @@ public class ActorView : MonoBehaviour
         {
             float p = t / recoilDuration;
             recoilOffset = Vector3.Lerp(target, Vector3.zero, p);
+            // Back to the base size, keeping the facing sign as SleepAnimation does.
             transform.localScale = Vector3.Lerp(
                 squash,
-                new Vector3(transform.localScale.x, baseScale, 1f),
+                new Vector3(Mathf.Sign(transform.localScale.x) * baseScale, baseScale, 1f),
                 p
             );
             t += Time.deltaTime;
@@ -468,6 +471,8 @@ public class ActorView : MonoBehaviour
         }
 
         recoilOffset = Vector3.zero;
+        // The loop stops short of p = 1, so the base size is set at the end.
+        transform.localScale = new Vector3(Mathf.Sign(transform.localScale.x) * baseScale, baseScale, 1f);
     }
 
     void Update()

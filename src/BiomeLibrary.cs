@@ -28,7 +28,7 @@ public class BiomeLibrary : ArtifactLibrary
             .Build());
 
         ArtifactManager.Instance.Register(new BiomeBuilder("sand")
-            .SetTiles(rockTiles)
+            .SetTiles(sandTiles)
             .SetFarColor("#EED8A7")
             .SetFarColor2("#DCC28A")
             .SetTrees(new string[] { "cacti1", "cacti2", "cacti3", "cacti4" })
@@ -37,7 +37,7 @@ public class BiomeLibrary : ArtifactLibrary
             .Build());
 
         ArtifactManager.Instance.Register(new BiomeBuilder("rock")
-            .SetTiles(sandTiles)
+            .SetTiles(rockTiles)
             .SetFarColor("#9E9E9E")
             .SetFarColor2("#7F7F7F")
             .SetTrees(new string[] { "wisp", "whirly" })

@@ -19,15 +19,15 @@ public class BuildingView : MonoBehaviour
     Camera cam;
     Plane[] frustumPlanes;
     /// <summary>
-    /// Needs a SpriteRenderer with a sprite on this object; the collider size and the shadow sprite
-    /// are both taken from it.
+    /// Needs a SpriteRenderer on this object; the collider size and the shadow sprite are both
+    /// taken from its sprite, which may be missing.
     /// </summary>
     public void Init(BuildingInstance instance)
     {
         building = instance;
         renderer = GetComponent<SpriteRenderer>();
         cam = Camera.main;
-        gameObject.AddComponent<BoxCollider2D>().size = renderer.sprite.bounds.size;
+        gameObject.AddComponent<BoxCollider2D>().size = renderer.sprite != null ? renderer.sprite.bounds.size : Vector3.zero;
         mpb = new MaterialPropertyBlock();
         // Writes white into the property block first, so the unhovered colour is set before any
         // hover.
@@ -48,8 +48,9 @@ public class BuildingView : MonoBehaviour
 
     void LateUpdate()
     {
-        // Skips shadow work until the light engine, camera and renderer all exist.
-        if (LightEngine.Instance == null || cam == null || renderer == null)
+        // Skips shadow work until the light engine, camera and renderer all exist, and for a
+        // building without a sprite.
+        if (LightEngine.Instance == null || cam == null || renderer == null || renderer.sprite == null)
             return;
 
         // No shadows in Far Mode

@@ -56,11 +56,11 @@ public class Calenda : MonoBehaviour
     {
         if (!Globals.IsActive) return;
 
-        // At most one day advances per frame; at 500x with a 0.02s frame the timer gains 10s, so
-        // leftover time carries over and days lag behind real time.
+        // As many days advance as the frame's scaled time holds; at 500x with a 0.02s frame the
+        // timer gains 10s, two days.
         dayTimer += Time.deltaTime * TimeScale;
 
-        if (dayTimer >= SecondsPerDay)
+        while (dayTimer >= SecondsPerDay)
         {
             // Subtracting instead of zeroing keeps the overshoot so day length stays even.
             dayTimer -= SecondsPerDay;

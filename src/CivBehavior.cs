@@ -13,17 +13,19 @@ public class CivBehavior : AIBehavior
     private float timer;
 
     /// <summary>
-    /// Buys a home at most once per CHECK_INTERVAL seconds. Dead, baby, or already-housed actors
-    /// are skipped before the timer runs, so the timer does not tick down for them.
+    /// Checks for a home at most once per CHECK_INTERVAL seconds, and every tick while walking to
+    /// the campfire to buy one. Dead, baby, or already-housed actors are skipped before the timer
+    /// runs, so the timer does not tick down for them.
     /// </summary>
     public override AIIntent? ProposeIntent(Actor actor, float dt)
     {
         if (actor.IsDead || actor.IsBaby)
             return null;
 
-        // Only the "home" key stops repeat purchases. "home_pending" is set after paying but is
-        // not checked here.
+        // The "home" key, or "home_pending" set after paying, stops repeat purchases.
         if (actor.blackboard.TryGet<BuildingInstance>("home", out var home) && home != null)
+            return null;
+        if (actor.blackboard.TryGet<bool>("home_pending", out var pending) && pending)
             return null;
 
         timer -= dt;
@@ -46,6 +48,8 @@ public class CivBehavior : AIBehavior
         // of the campfire.
         if (distSq > 1.5f)
         {
+            // Checked again next tick, so the walk goes on every tick.
+            timer = 0f;
             AIActivity.Set(actor, "going to buy home");
             return new AIIntent
             {

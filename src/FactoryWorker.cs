@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 using MapGen;
 
 /// <summary>
@@ -31,7 +32,9 @@ public sealed class FactoryWorker : AIBehavior
 
         if (diff.sqrMagnitude < 0.5f)
         {
-            Craft(actor, province, order);
+            // Another worker may have crafted it, or a new plan dropped it, on the way.
+            if (orders.Contains(order))
+                Craft(actor, province, order);
             current = null;
             return null; // no intent
         }

@@ -9,7 +9,7 @@ public class Init : MonoBehaviour
     void Awake()
     {
         var args = System.Environment.GetCommandLineArgs();
-        var hasLauncher = true;
+        var hasLauncher = false;
         var hasModded = false;
         // Arguments are matched exactly and are case-sensitive. Repeated flags have no further
         // effect.

@@ -75,8 +75,9 @@ public sealed class LightEngine : MonoBehaviour
     void CreateGradient()
     {
         dayGradient = new Gradient();
-        // Evaluated with the raw cycle progress in [0,1]. The equal dark keys at 0 and 1 let the
-        // cycle wrap without a color jump.
+        // Evaluated a quarter cycle ahead of the calendar's progress, so white meets the noon sun
+        // and the dark keys the deepest night. The equal dark keys at 0 and 1 let the cycle wrap
+        // without a color jump.
         dayGradient.SetKeys(
             new[]
             {
@@ -167,7 +168,7 @@ public sealed class LightEngine : MonoBehaviour
         lightDir = new Vector3(cosR, sinR, -0.5f).normalized;
         intensity = Mathf.Max(0f, sinR);
 
-        Color baseColor = dayGradient.Evaluate(c);
+        Color baseColor = dayGradient.Evaluate(Mathf.Repeat(c + 0.25f, 1f));
         RenderSettings.ambientLight = baseColor;
 
         // Elliptical path 20 units wide and 12 high, centered on the world origin rather than the

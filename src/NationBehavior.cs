@@ -33,6 +33,18 @@ public class NationBehavior : AIBehavior
         // ----------------------------------------------------
         if (actor.blackboard.TryGet("missionary_target", out Vector3 missionaryTarget))
         {
+            // At the site, the missionary leaves its province and founds there.
+            if (AIUtils.Distance2D(actor.position, missionaryTarget) < 1f)
+            {
+                actor.blackboard.Remove("missionary_target");
+                actor.province?.removeActor(actor);
+                actor.province = null;
+                actor.TryFoundNation();
+                return null;
+            }
+
+            // Checked again next tick, so the walk goes on every tick.
+            timer = 0f;
             AIActivity.Set(actor, "missionary – moving to new province site");
             return new AIIntent
             {

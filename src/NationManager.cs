@@ -19,19 +19,21 @@ public class NationManager : MonoBehaviour
     {
         Calenda.OnDayChanged += TickAllProvincesExpansion;
         Calenda.OnMonthChanged += TickPlanners;
-        // This lambda is never unsubscribed, so each enable adds another tax collection per month.
-        Calenda.OnMonthChanged += () =>
-        {
-            foreach (var nation in nations)
-                foreach (var province in nation.provinces)
-                    ProvinceTaxes.CollectMonthlyTaxes(province);
-        };
+        Calenda.OnMonthChanged += CollectTaxes;
     }
 
     private void OnDisable()
     {
         Calenda.OnDayChanged -= TickAllProvincesExpansion;
         Calenda.OnMonthChanged -= TickPlanners;
+        Calenda.OnMonthChanged -= CollectTaxes;
+    }
+
+    private void CollectTaxes()
+    {
+        foreach (var nation in nations)
+            foreach (var province in nation.provinces)
+                ProvinceTaxes.CollectMonthlyTaxes(province);
     }
 
     private void TickAllProvincesExpansion()

@@ -63,6 +63,11 @@ public class Province
 
     public void TickExpansion(float dt)
     {
+        // One try per EXPANSION_COOLDOWN.
+        expansionTimer -= dt;
+        if (expansionTimer > 0f) return;
+        expansionTimer = EXPANSION_COOLDOWN;
+
         // Skips tiles already owned by this or any other province, so claims never overlap.
         var candidates = GetAdjacentTiles()
             .Where(cell => !claimedTiles.Contains(cell) && !NationGrid.Instance.IsClaimed(cell))
@@ -88,7 +93,7 @@ public class Province
 
     public void TryAssignMissionary()
     {
-        ItemArtifact wood = ArtifactManager.Instance.Get<ItemArtifact>("gold");
+        ItemArtifact wood = ArtifactManager.Instance.Get<ItemArtifact>("wood");
         if (wood == null)
             return;
 

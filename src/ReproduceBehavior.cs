@@ -61,8 +61,8 @@ public class ReproduceBehavior : AIBehavior
 
             eggTimer = actor.blackboard.TryGet<float>(BbEggTimer, out eggTimer) ? eggTimer : 0f;
 
-            // dt is added unscaled, so the threshold is in whatever unit the caller's dt uses.
-            eggTimer += dt;
+            // dt is turned into calendar months, the unit of the threshold.
+            eggTimer += dt * Calenda.TimeScale / (Calenda.SecondsPerDay * Calenda.DaysPerMonth);
             if (eggTimer >= EggIncubationMonths)
             {
                 LayEgg(actor);

@@ -67,6 +67,8 @@ public class ResourceGatherBehavior : AIBehavior
     {
         if (drop == null) return;
         actor.AddItem(drop.GetItem(), 1);
+        // Unregistered at once, so no other actor picks it up before it is destroyed.
+        ResourceDropManager.Instance.Unregister(drop);
         // Unity destroys the object at the end of the frame, so drop.name is still readable below.
         Object.Destroy(drop.gameObject);
         AIActivity.Set(actor, "picked up " + drop.name);

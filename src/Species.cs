@@ -26,6 +26,9 @@ public class Species
     
     /// <summary>All traits of this species instance.</summary>
     public HashSet<SpeciesTraitArtifact> traits = new();
+
+    /// <summary>Trait ids of this instance, copied from the template so its changes stay here.</summary>
+    public List<string> traitIds;
     
     /// <summary>All actors currently belonging to this species.</summary>
     public HashSet<Actor> members = new();
@@ -48,6 +51,7 @@ public class Species
         currentEra = Artifact.hasEras ? Era.Primitive : Era.Primitive;
 
         // Load traits from template
+        traitIds = new List<string>(Artifact.traitIds);
         RebuildTraits();
     }
 
@@ -65,15 +69,15 @@ public class Species
         members.Remove(actor);
     }
 
-    /// <summary>Rebuilds the trait set from the template, resolving conflicts.</summary>
+    /// <summary>Rebuilds the trait set from this instance's ids, resolving conflicts.</summary>
     public void RebuildTraits()
     {
         traits.Clear();
 
-        // Load all traits referenced by the template
-        foreach (string traitId in Artifact.traitIds)
+        // Load all traits referenced by this instance
+        foreach (string traitId in traitIds)
         {
-            // Linear scan per id. Unknown ids are skipped but remain in Artifact.traitIds.
+            // Linear scan per id. Unknown ids are skipped but remain in traitIds.
             SpeciesTraitArtifact trait = ArtifactManager.Instance.GetAll<SpeciesTraitArtifact>().FirstOrDefault(st => st.id == traitId);
             if (trait != null)
             {
@@ -95,9 +99,8 @@ public class Species
             return;
 
         traits.Add(trait);
-        // Writes through to the template, which other instances built from it read in
-        // RebuildTraits.
-        Artifact.traitIds.Add(trait.id);
+        // Kept in this instance's ids, which RebuildTraits reads; the template is left as it is.
+        traitIds.Add(trait.id);
 
         // Remove opposites of the new trait
         ResolveOpposites(trait);
@@ -112,7 +115,7 @@ public class Species
         if (!traits.Remove(trait))
             return;
 
-        Artifact.traitIds.Remove(trait.id);
+        traitIds.Remove(trait.id);
 
         // Sync all members
         UpdateAllActors();
@@ -124,9 +127,11 @@ public class Species
         // Convert to list to avoid modification while iterating
         List<SpeciesTraitArtifact> traitsList = traits.ToList();
 
+        // A trait already removed by an earlier one's opposites removes nothing in turn.
         foreach (var trait in traitsList)
         {
-            ResolveOpposites(trait);
+            if (traits.Contains(trait))
+                ResolveOpposites(trait);
         }
     }
 
@@ -143,8 +148,8 @@ public class Species
             if (opponent != null)
             {
                 traits.Remove(opponent);
-                // Removal also edits the template's id list, not just this instance.
-                Artifact.traitIds.Remove(opponent.id);
+                // Removal edits this instance's id list, not the template's.
+                traitIds.Remove(opponent.id);
             }
         }
     }

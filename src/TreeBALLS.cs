@@ -8,19 +8,20 @@ using UnityEngine;
 public class TreeBALLS : MonoBehaviour
 {
     private Coroutine _shakeCoroutine;
+    private Vector3 _originalPos;
 
     public void Shake()
     {
         // Coroutines cannot start on an inactive object, hence the early return.
         if (!gameObject.activeInHierarchy) return;
-        // Only one shake runs at a time.
-        if (_shakeCoroutine != null) StopCoroutine(_shakeCoroutine);
+        // Only one shake runs at a time; a stopped one puts the tree back first.
+        if (_shakeCoroutine != null) { StopCoroutine(_shakeCoroutine); transform.position = _originalPos; }
         _shakeCoroutine = StartCoroutine(ShakeCoroutine());
     }
 
     IEnumerator ShakeCoroutine()
     {
-        Vector3 originalPos = transform.position;
+        Vector3 originalPos = _originalPos = transform.position;
         float duration = 0.3f;
         float timer = 0;
 

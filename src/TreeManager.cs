@@ -215,9 +215,8 @@ public class TreeManager : MonoBehaviour
 
     private Vector2Int GetBucket(Vector3Int cellPos)
     {
-        // Integer division rounds toward zero, so cells -15..15 all fall in bucket 0;
-        // FindNearestTree floors instead, so negative cells may map to other buckets.
-        return new Vector2Int(cellPos.x / bucketSize, cellPos.y / bucketSize);
+        // Floored, as FindNearestTree does, so negative cells fall in the buckets it searches.
+        return new Vector2Int(Mathf.FloorToInt((float)cellPos.x / bucketSize), Mathf.FloorToInt((float)cellPos.y / bucketSize));
     }
 
     public List<TreeInstance> GetTreesByTile(Vector3Int cellPosition)

@@ -42,8 +42,10 @@ public class Windows : MonoBehaviour
             window.gameObject.SetActive(true);
 
         Globals.Instance.gameState = GameState.Inactive;
-        // Every Show shelves and every close path unshelves, so they must stay paired.
-        GodpowersManager.Instance.ShelvePower();
+        // The first window to open shelves the power and the last to close unshelves it, so the
+        // two stay paired.
+        if (openWindows.Count == 0)
+            GodpowersManager.Instance.ShelvePower();
 
         if (tabs != null)
         {
@@ -63,9 +65,8 @@ public class Windows : MonoBehaviour
         if (window == null) return;
 
         window.Close();
-        openWindows.Remove(window);
-
-        GodpowersManager.Instance.UnshelvePower();
+        if (openWindows.Remove(window) && openWindows.Count == 0)
+            GodpowersManager.Instance.UnshelvePower();
 
         if (openWindows.Count == 0)
             Globals.Instance.gameState = GameState.Active;
@@ -78,9 +79,8 @@ public class Windows : MonoBehaviour
 
         // Same as Close but without calling window.Close(), for callers that have already closed
         // the window themselves.
-        openWindows.Remove(window);
-
-        GodpowersManager.Instance.UnshelvePower();
+        if (openWindows.Remove(window) && openWindows.Count == 0)
+            GodpowersManager.Instance.UnshelvePower();
 
         if (openWindows.Count == 0)
             Globals.Instance.gameState = GameState.Active;

@@ -61,9 +61,10 @@ public class GuardMate : AIBehavior
         // ------------------------------------------------------------
         if (distToMate < innerComfortRadius)
         {
-            // When the positions coincide, normalized is zero, so the target becomes the mate's
-            // own position.
+            // When the positions coincide, normalized is zero, so the guard steps away to the right.
             Vector3 awayDir = (actor.position - mate.position).normalized * innerComfortRadius;
+            if (awayDir == Vector3.zero)
+                awayDir = Vector3.right * innerComfortRadius;
             Vector3 awayTarget = mate.position + awayDir;
 
             AIActivity.Set(actor, "giving mate some space");

@@ -23,11 +23,11 @@ public class ActorTests
     }
 
     /// <summary>
-    /// The calendar at 500x turns one day a frame; the time it carries over is dropped after.
+    /// The calendar at 100x turns one day a 0.05 s frame; the time it carries over is dropped after.
     /// </summary>
     static void Days(int days)
     {
-        Calenda.SetTimeScale(500f);
+        Calenda.SetTimeScale(100f);
         Host.Frames(days);
         Calenda.SetTimeScale(1f);
         Calenda.Instance.dayTimer = 0f;
@@ -107,16 +107,32 @@ public class ActorTests
         typeof(CoreBehavior).GetField("roamTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(core, water);
         typeof(CoreBehavior).GetField("initialized", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(core, true);
 
-        // It walks to the coast, is blocked there, and roams on along the land instead.
-        Host.Wait(20f);
-        var seen = new HashSet<Vector3>();
-        for (int i = 0; i < 10; i++)
+        // It walks to the coast, is blocked there, and roams on along the land instead, each
+        // time to a point it picks near itself, also with WanderBehavior switched off in the
+        // debug menu.
+        Host.PressKey(KeyCode.F12);
+        Host.Wait(0.5f);
+        Host.ClickGui("DEBUG");
+        Host.Frame();
+        Host.ClickGui("WanderBehavior");
+        try
         {
-            Host.Wait(2f);
-            Assert.True(MapBox.instance.IsWalkable(human.position));
-            seen.Add(human.position);
+            Host.Wait(20f);
+            var seen = new HashSet<Vector3>();
+            for (int i = 0; i < 10; i++)
+            {
+                Host.Wait(2f);
+                Assert.True(MapBox.instance.IsWalkable(human.position));
+                Assert.True(human.blackboard.TryGet("wanderTarget", out Vector3 target) && AIUtils.Distance2D(target, human.position) < 4.3f);
+                seen.Add(human.position);
+            }
+            Assert.True(seen.Count >= 8);
         }
-        Assert.True(seen.Count >= 8);
+        finally
+        {
+            Host.ClickGui("WanderBehavior");
+            Host.Frame();
+        }
     }
 
     [Fact]
@@ -148,8 +164,10 @@ public class ActorTests
         Vector3 land = StartWorld();
         Spawn("peanut", land);
 
-        // An egg every five seconds of its timer; the egg neither moves nor needs.
-        Host.Wait(5.2f);
+        // An egg after five months of its timer; the egg neither moves nor needs.
+        Days(5 * Calenda.DaysPerMonth - 2);
+        Assert.DoesNotContain(All("peanut"), a => a.IsEgg);
+        Days(4);
         Actor egg = All("peanut").Single(a => a.IsEgg);
         Assert.False(egg.IsBaby);
         Vector3 laidAt = egg.position;
@@ -215,6 +233,16 @@ public class ActorTests
         Assert.False(peanuts.HasTrait("adult_age_3"));
         Days(1);
         Assert.True(baby.IsAdult);
+
+        // That change stays with this species: one made later from the same template has neither.
+        Species later = new Species(peanuts.Artifact);
+        Assert.True(later.HasTrait("adult_age_3") && !later.HasTrait("adult_immediate"));
+
+        // Of two opposite traits that a template lists, the first stays; the template keeps both.
+        SpeciesArtifact mixed = new SpeciesBuilder("mixed").AddTrait("color_red").AddTrait("color_blue").Build();
+        Species painted = new Species(mixed);
+        Assert.True(painted.HasTrait("color_red") && !painted.HasTrait("color_blue"));
+        Assert.Equal(new[] { "color_red", "color_blue" }, mixed.traitIds);
 
         // Founding the first nation takes the species out of the primitive era, and its cities
         // then offer the stone-era buildings; a second founding advances nothing.

@@ -148,10 +148,9 @@ public class BlobTests
         Application.logMessageReceivedThreaded += record;
         try
         {
-            // As Init does on -modded.
-            var loader = new GameObject("ModLoader");
-            loader.AddComponent<ModLoader>();
-            Object.DontDestroyOnLoad(loader);
+            StartTests.CommandLine("-launcher", "-modded");
+            Scenes.Register();
+            Host.LoadScene("Intro");
             Assert.Contains(logs, l => l.Contains("TestMod.dll"));
 
             // The World scene's catalogue gets the mod's library before Tabs builds its buttons.
@@ -171,12 +170,22 @@ public class BlobTests
     }
 
     [Fact]
-    public void J1_UnmoddedStartMakesTheHiddenObjectAndNoLoader()
+    public void J1_WithoutTheLauncherFlagTheGameQuits_UnmoddedItMakesTheHiddenObjectAndNoLoader()
     {
+        // Without -launcher, Init warns and quits before making either.
+        StartTests.CommandLine("-modded");
         Host.Reset();
         Scenes.Register();
         Host.LoadScene("Intro");
+        Assert.True(Host.QuitRequested);
+        Assert.Null(Host.Find("HiddenObject"));
+        Assert.Null(Object.FindObjectOfType<ModLoader>(true));
 
+        StartTests.CommandLine("-launcher");
+        Host.Reset();
+        Scenes.Register();
+        Host.LoadScene("Intro");
+        Assert.False(Host.QuitRequested);
         Assert.NotNull(Host.Find("HiddenObject").GetComponent<DankIsGay>());
         Assert.Null(Object.FindObjectOfType<ModLoader>(true));
     }

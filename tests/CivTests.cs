@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using EngineHost;
 using MapGen;
 using UnityEngine;
@@ -123,10 +124,11 @@ public class CivTests : System.IDisposable
         Province capital = nation.provinces[0];
         ItemArtifact gold = Item("gold");
 
-        // A day claims the dearest neighbour and takes its biome's cost.
+        // Its cooldown over, a day claims the dearest neighbour and takes its biome's cost.
         ItemArtifact wood = Item("wood");
         capital.inventory.Add(gold, 50_000);
         capital.inventory.Add(wood, 50_000);
+        typeof(Province).GetField("expansionTimer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(capital, 0f);
         Days(1);
         Assert.Equal(2, capital.claimedTiles.Count);
         Vector3Int claimed = capital.claimedTiles.First(c => c != NationGrid.Instance.WorldToNationCell(land));
@@ -135,25 +137,38 @@ public class CivTests : System.IDisposable
         Assert.All(capital.claimedTiles, c => Assert.True(NationGrid.Instance.IsClaimed(c)));
 
         // What it cannot pay for in full (every tile costs 50 or more), it neither claims nor
-        // pays for.
+        // pays for at its next try, 30 days on.
         capital.inventory.Remove(gold, capital.inventory.GetCount(gold) - 49);
         capital.inventory.Remove(wood, capital.inventory.GetCount(wood));
-        Days(1);
+        Days(30);
         Assert.Equal(2, capital.claimedTiles.Count);
         Assert.Equal(49, capital.inventory.GetCount(gold));
 
-        // A rich province sends one of its people far away to found another.
-        capital.inventory.Add(gold, 10_000_000);
+        // A province with the wood for it sends one of its people far away to found another.
+        capital.inventory.Add(wood, 1_000);
         Vector3 target = default;
         for (int day = 0; day < 200 && !nation.leader.blackboard.TryGet("missionary_target", out target); day++)
             Days(1);
         Assert.True(nation.leader.blackboard.TryGet("missionary_target", out target));
         Vector3Int away = NationGrid.Instance.WorldToNationCell(target) - capital.GetCenterTile();
         Assert.True(Mathf.Abs(away.x) >= 15 && Mathf.Abs(away.y) >= 15);
+        Assert.Equal(400, capital.inventory.GetCount(wood));
+
+        // That lies off this map; to a site a few steps off in a free cell, it walks from its next
+        // check on, within five seconds, and founds a nation there.
+        Actor missionary = nation.leader;
+        Vector3 site = new[] { Vector3.right, Vector3.left, Vector3.up, Vector3.down }.Select(d => land + d * 16f)
+            .First(p => !NationGrid.Instance.IsClaimed(NationGrid.Instance.WorldToNationCell(p))
+                && Enumerable.Range(0, 5).All(i => MapBox.instance.IsWalkable(p + (land - p).normalized * i)));
+        missionary.position = site + (land - site).normalized * 4f;
+        missionary.blackboard.Set("missionary_target", site);
+        Host.Wait(8f);
+        Assert.False(missionary.blackboard.TryGet("missionary_target", out target));
+        Assert.NotSame(capital, missionary.province);
+        Assert.Same(missionary, missionary.province.nation.leader);
 
         // Its last person gone, the nation is abandoned the next day: tiles and nameplate go.
         var tiles = capital.claimedTiles.ToList();
-        nation.leader.currentHealth = 0;
         Host.Frame();
         Days(1);
         Assert.DoesNotContain(nation, NationManager.Instance.nations);
@@ -178,19 +193,25 @@ public class CivTests : System.IDisposable
     {
         Vector3 land = StartWorld();
         ItemArtifact gold = Item("gold");
-        // The founder, at the campfire with 5500 gold, buys a home there at once.
-        Nation nation = Found(land, 5500);
+        // The founder, four steps from the campfire with 10500 gold, walks there at its next
+        // check and buys a home, and only one while it is pending.
+        Nation nation = Found(land);
         Actor buyer = nation.leader;
         Province capital = buyer.province;
-        Assert.Equal(500, buyer.inventory.GetCount(gold));
+        buyer.position = land + new Vector3(4f, 0f, 0f);
+        buyer.AddItem(gold, 10_500);
+        Host.Wait(16f);
+        Assert.Equal(5500, buyer.inventory.GetCount(gold));
         Assert.True(buyer.blackboard.TryGet("home_pending", out bool pending) && pending);
+        Host.Wait(12f);
+        Assert.Equal(5500, buyer.inventory.GetCount(gold));
 
         Actor worker = JoinAs(capital, land + new Vector3(1f, 1f, 0f), "construction_worker");
 
         // At the month's turn there is no wood for a hut; the buyer, not yet housed, pays no tax.
         Days(Calenda.DaysPerMonth - Calenda.Day + 1);
         Assert.Empty(capital.cityPlanner.Orders);
-        Assert.Equal(500, buyer.inventory.GetCount(gold));
+        Assert.Equal(5500, buyer.inventory.GetCount(gold));
 
         // With wood in stock, the next month's plan orders the buyer's hut.
         capital.inventory.Add(Item("wood"), 30);
@@ -204,9 +225,12 @@ public class CivTests : System.IDisposable
         Assert.Contains(home, capital.cityPlanner.buildings);
         Assert.True(worker.inventory.GetCount(gold) >= 1500);
 
-        // Housed, it pays 500 gold at the next month's turn.
+        // Housed, it pays 500 gold at the next month's turn, once though the manager was switched
+        // off and on.
+        NationManager.Instance.enabled = false;
+        NationManager.Instance.enabled = true;
         Days(Calenda.DaysPerMonth);
-        Assert.Equal(0, buyer.inventory.GetCount(gold));
+        Assert.Equal(5000, buyer.inventory.GetCount(gold));
     }
 
     [Fact]
@@ -230,5 +254,29 @@ public class CivTests : System.IDisposable
         Assert.Empty(capital.itemPlanner.Orders);
         Assert.Equal(10, capital.inventory.GetCount(Item("axe")));
         Assert.Equal(0, capital.inventory.GetCount(Item("wood")));
+
+        // Two workers either side of the factory, and one axe order before the spears that a
+        // mod's recipe adds: the one to arrive second finds the axe done and makes no other.
+        // Lumberjacks take axes from the stock, so theirs count.
+        ArtifactManager.Instance.Register(new ItemBuilder("spear").SetName("Spear").SetType(ItemType.Weapon).SetRecipe(new ItemRecipe
+        {
+            resultItem = "spear",
+            requiredBuilding = "stonefactory",
+            ingredients = { new ItemCost { id = "wood", amount = 1 } }
+        }).Build());
+        for (int i = 0; i < 20 && capital.population.Count(a => a.profession?.id == "factory_worker") < 2; i++)
+        {
+            Settler(land + new Vector3(1f, 1f, 0f));
+            Host.Wait(1f);
+        }
+        capital.inventory.Add(Item("axe"), 64);
+        capital.inventory.Add(Item("wood"), 5);
+        Vector3 factory = capital.cityPlanner.buildings.First(b => b.Artifact.id == "stonefactory").gameObject.transform.position;
+        var workers = capital.population.Where(a => a.profession?.id == "factory_worker").ToList();
+        workers[0].position = factory + new Vector3(1.5f, 0f, 0.05f);
+        workers[1].position = factory + new Vector3(-1.5f, 0f, 0.05f);
+        capital.itemPlanner.Tick(Calenda.DaysPerMonth * Calenda.SecondsPerDay);
+        Host.Wait(3f);
+        Assert.Equal(75, capital.inventory.GetCount(Item("axe")) + capital.population.Sum(a => a.inventory.GetCount(Item("axe"))));
     }
 }

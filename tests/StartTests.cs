@@ -34,12 +34,20 @@ public class StartTests
         }
     }
 
+    /// <summary>
+    /// The process's command line as the start hands it to Init: the program, then these flags.
+    /// </summary>
+    internal static void CommandLine(params string[] flags) =>
+        typeof(System.Environment).GetField("s_commandLineArgs", BindingFlags.Static | BindingFlags.NonPublic)
+            .SetValue(null, new[] { "Example" }.Concat(flags).ToArray());
+
     static T Private<T>(object target, string field) =>
         (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 
     [Fact]
     public void J2_IntroTypesALinePerKeyFadesToItsVortexAndFlashesIntoTheMenu()
     {
+        CommandLine("-launcher");
         Load("Intro");
         var background = Host.Find("Background").GetComponent<RawImage>();
         var text = Host.Find("IntroText").GetComponent<TextMeshProUGUI>();

@@ -73,6 +73,10 @@ public class ViewTests
         Host.Frames(2);
         Assert.True(Shows(stats + "45/50"));
 
+        // The hit's recoil over, the sprite is back to its width.
+        Host.Wait(0.5f);
+        Assert.Equal(actor.sizy.adultSize, Mathf.Abs(renderer.transform.localScale.x));
+
         // Clicked: the quick menu shows name, activity, health and emotion; its camera follows.
         Host.Click();
         Host.Frame();
@@ -127,6 +131,18 @@ public class ViewTests
         Host.Frame();
         Assert.True(Windows.Instance.IsOpen("building"));
         Assert.True(Shows("A small shelter for people to sleep in.\nCategory: Home\nEra: Stone") && Shows("health: 20\ndefense: 0"));
+
+        // A building whose art is missing, as a mod may bring, still spawns, and on screen it
+        // raises no error.
+        var shed = new BuildingBuilder("shed").SetName("Shed").Build();
+        ArtifactManager.Instance.Register(shed);
+        var errors = new System.Collections.Generic.List<string>();
+        Application.LogCallback onLog = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
+        Application.logMessageReceivedThreaded += onLog;
+        Assert.NotNull(BuildingManager.Instance.SpawnBuilding(shed, map.tilemap.WorldToCell(land) + new Vector3Int(2, 0, 0), map.tilemap));
+        Host.Frames(2);
+        Application.logMessageReceivedThreaded -= onLog;
+        Assert.Empty(errors);
     }
 
     [Fact]
@@ -146,6 +162,19 @@ public class ViewTests
         // The window's own close button.
         Assert.True(Host.ClickButton("exitCloseButton"));
         Assert.Null(Host.Find("exit"));
+        Assert.True(Globals.IsActive);
+        Assert.True(GodpowersManager.Instance.IsActive("godpower_human"));
+
+        // With two windows open, the power stays shelved until the last one closes; closing one
+        // that is not open changes nothing.
+        Windows.Instance.Show("brushes");
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.True(Host.ClickButton("exitCloseButton"));
+        Windows.Instance.Close("exit");
+        Assert.False(Globals.IsActive);
+        Assert.False(GodpowersManager.Instance.IsActive("godpower_human"));
+        Assert.True(Host.ClickButton("brushesCloseButton"));
         Assert.True(Globals.IsActive);
         Assert.True(GodpowersManager.Instance.IsActive("godpower_human"));
 

@@ -52,6 +52,8 @@ public class WorldTests
         string groupId = catalogue.Get<PlanetArtifact>(map.planetType).biomeGroupId;
         var biomes = catalogue.Get<BiomeGroupArtifact>(groupId).biomeIds.Select(catalogue.Get<BiomeArtifact>).ToList();
         var sprites = biomes.SelectMany(b => b.tileSprites).ToHashSet();
+        foreach (string id in new[] { "sand", "rock" })
+            Assert.Same(Resources.Load<Sprite>($"tiles/{id}/tile_0"), catalogue.Get<BiomeArtifact>(id).tileSprites[0]);
         Texture2D far = map.farPlanetSprite.sprite.texture;
         Assert.Equal(map.width, far.width);
 
@@ -120,6 +122,12 @@ public class WorldTests
             Assert.Equal("01/01/0002", Host.Find("DateText").GetComponent<TextMeshProUGUI>().text);
             Near(Calenda.DayProgress, Host.Find("DayBarFill").GetComponent<Image>().fillAmount);
 
+            // At 500x a 0.05 s frame holds five days, and all five turn in it.
+            Calenda.SetTimeScale(500f);
+            Host.Frame();
+            Assert.Equal((6, 7), (Calenda.Day, days));
+            Assert.True(Calenda.DayProgress < 1f);
+
             Calenda.SetTimeScale(0f);
             float timer = Calenda.Instance.dayTimer;
             Host.Wait(1f);
@@ -165,6 +173,7 @@ public class WorldTests
         Assert.True(dir.y > 0.8f);
         Near(0f, Host.Find("Post_ScreenTint").GetComponent<SpriteRenderer>().color.a);
         Assert.True(map.tilemap.color.r > 1f);
+        Assert.Equal(Color.white, RenderSettings.ambientLight);
 
         TreeInstance tree = TreeManager.Instance._trees.Values.First(t => t.shadowRenderer != null);
         Near(TreeManager.Instance.shadowColor.a, tree.shadowRenderer.color.a);
@@ -174,6 +183,7 @@ public class WorldTests
         // Three quarters of the year: night, no sun, full night tint, shadows faded.
         HoldDate(5, 15);
         Near(0f, LightEngine.Instance.Intensity);
+        Assert.True(RenderSettings.ambientLight.b < 0.1f);
         LightOverlay overlay = Camera.main.GetComponent<LightOverlay>();
         Near(overlay.nightColor.a, Host.Find("Post_ScreenTint").GetComponent<SpriteRenderer>().color.a);
         Near(0f, tree.shadowRenderer.color.a);

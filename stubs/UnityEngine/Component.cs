@@ -30,6 +30,8 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObjectValue.GetComponentInChildren<T>(includeInactive);
 
+        public T[] GetComponentsInChildren<T>() => gameObjectValue.GetComponentsInChildren<T>();
+
         public T GetComponentInParent<T>() => gameObjectValue.GetComponentInParent<T>();
 
         public T[] GetComponentsInParent<T>() => gameObjectValue.GetComponentsInParent<T>();

@@ -164,6 +164,22 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Every component of type T on this object and its children, depth first; only active ones.
+        /// </summary>
+        public T[] GetComponentsInChildren<T>()
+        {
+            var result = new List<T>();
+            if (!activeInHierarchy) return result.ToArray();
+            foreach (Component c in components)
+            {
+                if (c is T found && !c.destroyed) result.Add(found);
+            }
+            foreach (Transform child in transform.children)
+                result.AddRange(child.gameObject.GetComponentsInChildren<T>());
+            return result.ToArray();
+        }
+
+        /// <summary>
         /// This object, then its parents upward; only active ones.
         /// </summary>
         public T GetComponentInParent<T>()
