@@ -86,10 +86,11 @@ public class ActorTraitButton : MonoBehaviour
     private void RefreshAll()
     {
         // Sibling buttons are only refreshed inside a SpeciesWindow.
-        if (GetComponentInParent<SpeciesWindow>() == null)
+        var window = GetComponentInParent<SpeciesWindow>();
+        if (window == null)
             return;
 
-        var buttons = GetComponentInParent<SpeciesWindow>().GetComponentsInChildren<ActorTraitButton>();
+        var buttons = window.GetComponentsInChildren<ActorTraitButton>();
         foreach (var b in buttons)
             b.Refresh();
     }
