@@ -215,7 +215,7 @@ public class TreeManager : MonoBehaviour
 
     private Vector2Int GetBucket(Vector3Int cellPos)
     {
-        // Floored, as FindNearestTree does, so negative cells fall in the buckets it searches.
+        // Floored, so cells -16..-1 fall in bucket -1 instead of sharing bucket 0 with 0..15.
         return new Vector2Int(Mathf.FloorToInt((float)cellPos.x / bucketSize), Mathf.FloorToInt((float)cellPos.y / bucketSize));
     }
 
@@ -241,10 +241,7 @@ public class TreeManager : MonoBehaviour
         TreeInstance closest = null;
 
         Vector3Int cell = MapBox.instance.tilemap.WorldToCell(actor.position);
-        Vector2Int currentBucket = new Vector2Int(
-            Mathf.FloorToInt((float)cell.x / bucketSize),
-            Mathf.FloorToInt((float)cell.y / bucketSize)
-        );
+        Vector2Int currentBucket = GetBucket(cell);
 
         // Search extends this many buckets in each direction, e.g. range 20 with 16-cell buckets
         // gives 2.
