@@ -33,14 +33,6 @@ public class BlobTests
         return actors;
     }
 
-    static TreeInstance PlantTree(Vector3 at)
-    {
-        var map = MapBox.instance;
-        Vector3Int cell = map.tilemap.WorldToCell(at);
-        TreeManager.Instance.SpawnTree(ArtifactManager.Instance.Get<TreeArtifact>("cacti1"), cell, map.tilemap, map.transform);
-        return TreeManager.Instance._trees[cell];
-    }
-
     /// <summary>
     /// Runs frames until done holds or the seconds pass; returns whether it holds.
     /// </summary>
@@ -78,10 +70,10 @@ public class BlobTests
     public void J21_BlobsAndMegasEatTrees()
     {
         Vector3 land = StartWorld();
-        TreeInstance blobTree = PlantTree(land + new Vector3(2f, 0f, 0f));
+        TreeInstance blobTree = TestWorld.PlantTree("cacti1", land + new Vector3(2f, 0f, 0f));
         ActorManager.Instance.Spawn("blob", land);
         Vector3 far = land + new Vector3(40f, 0f, 0f);
-        TreeInstance megaTree = PlantTree(far + new Vector3(1f, 0f, 0f));
+        TreeInstance megaTree = TestWorld.PlantTree("cacti1", far + new Vector3(1f, 0f, 0f));
         ActorManager.Instance.Spawn("blobmega", far);
 
         // A mega eats a tree in reach in big bites at once.
@@ -104,7 +96,7 @@ public class BlobTests
         {
             ActorManager.Instance.Spawn("blobzilla", land);
             Actor human = ActorManager.Instance.Spawn("human", land + new Vector3(-2f, 0f, 0f));
-            TreeInstance tree = PlantTree(land + new Vector3(2f, 0f, 0f));
+            TreeInstance tree = TestWorld.PlantTree("cacti1", land + new Vector3(2f, 0f, 0f));
 
             // Life in reach is crushed first, then the forest beside it is devoured.
             Host.Wait(1.5f);

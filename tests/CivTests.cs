@@ -21,14 +21,8 @@ public class CivTests : System.IDisposable
     /// </summary>
     static Vector3 StartWorld()
     {
-        Host.Reset();
-        Random.InitState(3);
-        Scenes.Register();
-        Host.LoadScene("World");
-        Host.Frame();
+        TestWorld.Start(3, 0, 0);
         Calenda.SetTimeScale(0f);
-        foreach (var tree in TreeManager.Instance._trees.Values.ToList())
-            TreeManager.Instance.RemoveTree(tree);
 
         Tilemap nations = NationGrid.Instance.nationTilemap;
         for (int x = 1; x < 7; x++)

@@ -19,14 +19,6 @@ public class LifeTests
 
     static Actor Spawn(string id, Vector3 at) => ActorManager.Instance.Spawn(id, at);
 
-    static TreeInstance PlantTree(string id, Vector3 at)
-    {
-        var map = MapBox.instance;
-        Vector3Int cell = map.tilemap.WorldToCell(at);
-        TreeManager.Instance.SpawnTree(ArtifactManager.Instance.Get<TreeArtifact>(id), cell, map.tilemap, map.transform);
-        return TreeManager.Instance._trees[cell];
-    }
-
     static ItemArtifact Item(string id) => ArtifactManager.Instance.Get<ItemArtifact>(id);
 
     static ItemArtifact Weapon(string id, int damage, int range)
@@ -151,8 +143,8 @@ public class LifeTests
     {
         Vector3 land = StartWorld();
         Actor human = Spawn("human", land);
-        TreeInstance near = PlantTree("whip", land + new Vector3(2f, 0f, 0f));
-        TreeInstance far = PlantTree("whip", land + new Vector3(-5f, 0f, 0f));
+        TreeInstance near = TestWorld.PlantTree("whip", land + new Vector3(2f, 0f, 0f));
+        TreeInstance far = TestWorld.PlantTree("whip", land + new Vector3(-5f, 0f, 0f));
         GameObject treeObject = near.gameObject;
         Vector3 rooted = treeObject.transform.position;
 

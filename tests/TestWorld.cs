@@ -37,6 +37,17 @@ static class TestWorld
         throw new System.InvalidOperationException("no land on the map");
     }
 
+    /// <summary>
+    /// A tree of the given id, planted in the cell at `at`.
+    /// </summary>
+    public static TreeInstance PlantTree(string id, Vector3 at)
+    {
+        var map = MapBox.instance;
+        Vector3Int cell = map.tilemap.WorldToCell(at);
+        TreeManager.Instance.SpawnTree(ArtifactManager.Instance.Get<TreeArtifact>(id), cell, map.tilemap, map.transform);
+        return TreeManager.Instance._trees[cell];
+    }
+
     static bool IsLand(MapBox map, int x, int y, int clear)
     {
         for (int dx = -clear; dx <= clear; dx++)
