@@ -146,7 +146,7 @@ public static class AIActionExecutor
         // range the actor attacks instead of moving.
         int attackRange = actor.stats.GetInt("attack_range");
         float distance = AIUtils.Distance2D(actor.position, target.position);
-        if (distance > (float)attackRange)
+        if (distance > attackRange)
         {
             MoveToward(actor, target.position, dt);
             return;

@@ -143,7 +143,7 @@ public class ActorView : MonoBehaviour
 
         // Shift toward the shadow direction so shadow is visibly at the side
         float spriteHeight = bounds.size.y;
-        Vector3 directionalOffset = (Vector3)(shadowDir * (spriteHeight * stretchScale * 0.5f));
+        Vector3 directionalOffset = shadowDir * (spriteHeight * stretchScale * 0.5f);
 
         shadowObject.transform.localPosition = anchorOffset + directionalOffset;
 
@@ -436,7 +436,7 @@ public class ActorView : MonoBehaviour
     {
         float t = 0f;
         Vector3 start = Vector3.zero;
-        Vector3 target = (Vector3)dir * recoilDistance;
+        Vector3 target = dir * recoilDistance;
 
         float baseScale = actor.IsBaby ? actor.sizy.babySize : actor.sizy.adultSize;
         Vector3 squash = new Vector3(transform.localScale.x * 1.1f, baseScale * 0.85f, 1f);

@@ -126,7 +126,7 @@ public class BuildingView : MonoBehaviour
         Vector3 baseAnchor = new Vector3(0, -spritePivotToBottom, 0);
 
         // 2. Offset along the shadow direction, scaled by shadow length
-        Vector3 dropVector = (Vector3)(worldDir * (spritePivotToBottom * shadowLength));
+        Vector3 dropVector = worldDir * (spritePivotToBottom * shadowLength);
 
         // --- Apply Artist Extra Offset ---
         Vector2 extraOffset = TreeManager.Instance != null ? TreeManager.Instance.shadowOffset : new Vector2(0, -0.25f);

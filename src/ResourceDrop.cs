@@ -29,7 +29,7 @@ public static class ResourceDropSpawner
         {
             transform =
             {
-                position = position + (Vector3)(Random.insideUnitSphere * 0.2f)
+                position = position + Random.insideUnitSphere * 0.2f
             }
         };
 

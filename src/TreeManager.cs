@@ -182,7 +182,7 @@ public class TreeManager : MonoBehaviour
         basePos = new Vector3(0f, -pivotYUnits, 0f);
 
         // Distance the shadow moves
-        Vector3 shadowOffset = (Vector3)(shadowDir * (pivotYUnits * baseMult));
+        Vector3 shadowShift = shadowDir * (pivotYUnits * baseMult);
 
         // Local scale for offset compensation
         Vector3 localScale = tree.gameObject.transform.localScale;
@@ -195,7 +195,7 @@ public class TreeManager : MonoBehaviour
         );
 
         // Final local position
-        tree.shadowObject.transform.localPosition = basePos + shadowOffset + localOffset;
+        tree.shadowObject.transform.localPosition = basePos + shadowShift + localOffset;
 
         // Rotation follows the direction the light goes (so shadow points away from source)
         float angle = Mathf.Atan2(shadowDir.y, shadowDir.x) * Mathf.Rad2Deg;
