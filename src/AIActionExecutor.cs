@@ -104,8 +104,6 @@ public static class AIActionExecutor
         // of the old one.
         if (distSqr < 0.25f)
         {
-            float rx = Random.value;
-            float ry = Random.value;
             Vector3 candidate;
             int attempts = 0;
             

@@ -20,8 +20,7 @@ public class AIBlackboard
         object raw;
         if (data.TryGetValue(key, out raw) && raw is T)
         {
-            T typed = (T)raw;
-            value = typed;
+            value = (T)raw;
             return true;
         }
         value = default(T);

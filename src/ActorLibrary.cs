@@ -10,11 +10,9 @@ public class ActorLibrary : ArtifactLibrary
 
     public override void Register()
     {
-        var baseManager = ArtifactManager.Instance;
-
         // Humans carry the full set of civilisation behaviours. Most of them are limited to
         // adults.
-        baseManager.Register(new ActorBuilder("human")
+        ArtifactManager.Instance.Register(new ActorBuilder("human")
             .SetName("Human")
             .SetStat("health", 50)
             .SetStat("speed", 2f)
@@ -38,10 +36,8 @@ public class ActorLibrary : ArtifactLibrary
 
             .Build());
 
-        var pmanager = ArtifactManager.Instance;
-
         // Shares the human stats and size but has only reproduce, wander and combat behaviours.
-        pmanager.Register(new ActorBuilder("peanut")
+        ArtifactManager.Instance.Register(new ActorBuilder("peanut")
             .SetName("Peanut")
             .SetStat("health", 50)
             .SetStat("speed", 2f)
@@ -62,10 +58,9 @@ public class ActorLibrary : ArtifactLibrary
 
             .Build());
 
-        var smanager = ArtifactManager.Instance;
         // Sheep belong to "sheep_species", which the necrotic plague treats as a carrier rather
         // than an infected species.
-        smanager.Register(new ActorBuilder("sheep")
+        ArtifactManager.Instance.Register(new ActorBuilder("sheep")
             .SetName("Sheep")
             .SetStat("health", 10)
             .SetStat("speed", 2f)
@@ -85,10 +80,9 @@ public class ActorLibrary : ArtifactLibrary
 
             .Build());
 
-        var bmanager = ArtifactManager.Instance;
         // The blob has no sprite and no name template. Only this actor is flagged with
         // IsBlob(true).
-        bmanager.Register(new ActorBuilder("blob")
+        ArtifactManager.Instance.Register(new ActorBuilder("blob")
             .SetName("Blob")
             .SetStat("health", 10)
             .SetStat("speed", 0.7f)
@@ -108,9 +102,8 @@ public class ActorLibrary : ArtifactLibrary
 
             .Build());
 
-        var bymanager = ArtifactManager.Instance;
         // Uses "blob_species" and has its own size id, unlike the plain blob.
-        bymanager.Register(new ActorBuilder("blobmega")
+        ArtifactManager.Instance.Register(new ActorBuilder("blobmega")
             .SetName("MEGA BLOB")
             .SetStat("health", 300)
             .SetStat("speed", 10f)
@@ -130,10 +123,9 @@ public class ActorLibrary : ArtifactLibrary
 
             .Build());
 
-        var bzmanager = ArtifactManager.Instance;
         // Its vision_range of 50000 and attack_damage of 50000 are far above every other actor
         // here.
-        bzmanager.Register(new ActorBuilder("blobzilla")
+        ArtifactManager.Instance.Register(new ActorBuilder("blobzilla")
             .SetName("Blobzilla")
             .SetStat("health", 30000)
             .SetStat("speed", 10f)

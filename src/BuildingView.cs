@@ -207,7 +207,6 @@ public class BuildingView : MonoBehaviour
     void ShowTooltip()
     {
         if (tooltipData == null) return;
-        var tt = Tooltips.Instance;
         string tooltipText = "";
         // Expects fieldValues to have at least as many entries as fieldNames.
         for (int i = 0; i < tooltipData.fieldNames.Count; i++)
@@ -215,13 +214,12 @@ public class BuildingView : MonoBehaviour
             tooltipText += tooltipData.fieldNames[i] + ": " + tooltipData.fieldValues[i] + "\n";
         }
         // TrimEnd removes the trailing newline left by the last line.
-        tt.ShowTooltip(tooltipData.title, tooltipText.TrimEnd(), true, this.gameObject);
+        Tooltips.Instance.ShowTooltip(tooltipData.title, tooltipText.TrimEnd(), true, this.gameObject);
     }
 
     void HideTooltip()
     {
-        var tt = Tooltips.Instance;
-        tt.HideTooltip(this.gameObject);
+        Tooltips.Instance.HideTooltip(this.gameObject);
     }
 
     void OpenBuildingWindow()

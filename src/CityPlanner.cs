@@ -263,8 +263,7 @@ public sealed class CityPlanner
         {
             BuildingArtifact building = availableBuildings[i];
 
-            float spacing = BASE_SPACING;
-            Vector3 pos = FindShittyPosition(ring, spacing);
+            Vector3 pos = FindShittyPosition(ring, BASE_SPACING);
 
             constructionOrders.Add(
                 new ConstructionOrder

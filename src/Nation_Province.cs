@@ -220,13 +220,11 @@ public class Province
             return false;
         }
 
-        Inventory pool = inventory;
-
         // All costs are checked before any is removed, so a failed expansion takes nothing.
         foreach (var cost in biome.expansionCosts)
         {
             ItemArtifact item = ArtifactManager.Instance.Get<ItemArtifact>(cost.resourceId);
-            if (item == null || pool.GetCount(item) < cost.amount)
+            if (item == null || inventory.GetCount(item) < cost.amount)
                 return false;
         }
 
@@ -235,7 +233,7 @@ public class Province
             ItemArtifact item = ArtifactManager.Instance.Get<ItemArtifact>(cost.resourceId);
             if (item != null)
             {
-                pool.Remove(item, cost.amount);
+                inventory.Remove(item, cost.amount);
             }
         }
 

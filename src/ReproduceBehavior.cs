@@ -27,8 +27,7 @@ public class ReproduceBehavior : AIBehavior
         if (!actor.IsAdult || actor.IsPregnant)
             return null;
 
-        int mateCount;
-        mateCount = actor.blackboard.TryGet<int>(BbMateCount, out mateCount) ? mateCount : 0;
+        actor.blackboard.TryGet<int>(BbMateCount, out int mateCount);
         // Each actor mates at most twice.
         if (mateCount >= 2)
             return null;
@@ -49,17 +48,13 @@ public class ReproduceBehavior : AIBehavior
         // passes EggIncubationMonths, up to GetMaxEggs.
         if (actor.species.HasTrait(TraitEgg))
         {
-            int eggsLaid;
-            int maxEggs;
-            float eggTimer;
+            actor.blackboard.TryGet<int>(BbEggsLaid, out int eggsLaid);
 
-            eggsLaid = actor.blackboard.TryGet<int>(BbEggsLaid, out eggsLaid) ? eggsLaid : 0;
-
-            maxEggs = GetMaxEggs(actor);
+            int maxEggs = GetMaxEggs(actor);
             if (eggsLaid >= maxEggs)
                 return null;
 
-            eggTimer = actor.blackboard.TryGet<float>(BbEggTimer, out eggTimer) ? eggTimer : 0f;
+            actor.blackboard.TryGet<float>(BbEggTimer, out float eggTimer);
 
             // dt is turned into calendar months, the unit of the threshold.
             eggTimer += dt * Calenda.TimeScale / (Calenda.SecondsPerDay * Calenda.DaysPerMonth);
@@ -160,10 +155,8 @@ public class ReproduceBehavior : AIBehavior
         if (female.IsPregnant)
             return;
 
-        int femaleMateCount;
-        femaleMateCount = female.blackboard.TryGet<int>(BbMateCount, out femaleMateCount) ? femaleMateCount : 0;
-        int maleMateCount;
-        maleMateCount = male.blackboard.TryGet<int>(BbMateCount, out maleMateCount) ? maleMateCount : 0;
+        female.blackboard.TryGet<int>(BbMateCount, out int femaleMateCount);
+        male.blackboard.TryGet<int>(BbMateCount, out int maleMateCount);
         if (femaleMateCount >= 2 || maleMateCount >= 2)
             return;
 

@@ -103,7 +103,7 @@ public class Tabs : MonoBehaviour
             _tabContainers.Add(container.transform);
 
             var btnObj = Instantiate(
-                tabButtonPrefab.gameObject,
+                tabButtonPrefab,
                 tabButtonPanel
             );
 
@@ -289,8 +289,7 @@ public class Tabs : MonoBehaviour
             float postFix = pct - 1f;
             // Back-out easing: it passes 1 near the end (about 1.1) and settles at 1, giving the
             // overshoot pop.
-            float overshoot = postFix * postFix * ((s + 1) * postFix + s) + 1;
-            float easedPct = overshoot;
+            float easedPct = postFix * postFix * ((s + 1) * postFix + s) + 1;
 
             // Unclamped so the overshoot above 1 is kept.
             target.localScale = Vector3.LerpUnclamped(Vector3.zero, Vector3.one, easedPct);

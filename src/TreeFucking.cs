@@ -81,10 +81,7 @@ public class TreeFucking : AIBehavior
         // search follows.
         if (actor.blackboard.TryGet<Vector3Int>("reservedTreePos", out Vector3Int reserved))
         {
-            if (TreeManager.Instance._trees.TryGetValue(reserved, out TreeInstance t))
-            {
-                tree = t;
-            }
+            TreeManager.Instance._trees.TryGetValue(reserved, out tree);
         }
 
         // --- If tree invalid or being chopped, find a new one ---

@@ -81,7 +81,7 @@ public class TreeManager : MonoBehaviour
         Vector3 drawPos = tilemap.GetCellCenterWorld(cellPos);
 
         GameObject go = new GameObject("tree_" + Artifact.id);
-        var cp = go.AddComponent<TreeBALLS>();
+        go.AddComponent<TreeBALLS>();
 
         var sr = go.AddComponent<SpriteRenderer>();
         sr.sprite = Artifact.sprite;
