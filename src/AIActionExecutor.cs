@@ -323,10 +323,10 @@ public static class AIActionExecutor
     {
         // Scans every cell the square around pos touches and returns the first live actor within
         // radius, not the nearest.
-        int minX = Mathf.FloorToInt((pos.x - radius) / 1f);
-        int minY = Mathf.FloorToInt((pos.y - radius) / 1f);
-        int maxX = Mathf.FloorToInt((pos.x + radius) / 1f);
-        int maxY = Mathf.FloorToInt((pos.y + radius) / 1f);
+        int minX = Mathf.FloorToInt((pos.x - radius) / CellSize);
+        int minY = Mathf.FloorToInt((pos.y - radius) / CellSize);
+        int maxX = Mathf.FloorToInt((pos.x + radius) / CellSize);
+        int maxY = Mathf.FloorToInt((pos.y + radius) / CellSize);
         float radiusSq = radius * radius;
 
         for (int cx = minX; cx <= maxX; cx++)
@@ -356,8 +356,8 @@ public static class AIActionExecutor
     static (int, int) ToCell(Vector3 pos)
     {
         // Flooring keeps negatives right: x = -0.5 lands in cell -1, not 0.
-        int cx = Mathf.FloorToInt(pos.x / 1f);
-        int cy = Mathf.FloorToInt(pos.y / 1f);
+        int cx = Mathf.FloorToInt(pos.x / CellSize);
+        int cy = Mathf.FloorToInt(pos.y / CellSize);
         return (cx, cy);
     }
 

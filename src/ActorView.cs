@@ -565,14 +565,14 @@ public class ActorView : MonoBehaviour
     void Highlight()
     {
         renderer.GetPropertyBlock(mpb);
-        mpb.SetColor("_Color", Color.yellow);
+        mpb.SetColor(ColorProp, Color.yellow);
         renderer.SetPropertyBlock(mpb);
     }
 
     void ResetHighlight()
     {
         renderer.GetPropertyBlock(mpb);
-        mpb.SetColor("_Color", Color.white);
+        mpb.SetColor(ColorProp, Color.white);
         renderer.SetPropertyBlock(mpb);
     }
 

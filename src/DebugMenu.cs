@@ -114,8 +114,8 @@ public class DebugMenu : MonoBehaviour
     void Awake()
     {
         DontDestroyOnLoad(gameObject);
-        _panels = new Panel[5];
-        for (int i = 0; i < 5; i++)
+        _panels = new Panel[PanelTitles.Length];
+        for (int i = 0; i < PanelTitles.Length; i++)
             _panels[i] = new Panel { rect = DefaultRects[i] };
 
         // Collects every concrete AIBehavior subtype in all loaded assemblies once at startup;
@@ -285,7 +285,7 @@ public class DebugMenu : MonoBehaviour
 
         // Window IDs are 200 + index; DrawPanel subtracts 200 to find its panel, so the two
         // offsets must match. The rect is written back so dragging persists between frames.
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < PanelTitles.Length; i++)
             if (_panels[i].visible)
                 _panels[i].rect = GUILayout.Window(200 + i, _panels[i].rect, DrawPanel, "", _panelStyle);
     }

@@ -54,7 +54,7 @@ public class TreeFucking : AIBehavior
                 Vector3 campfirePos = actor.province.campfire.gameObject.transform.position;
                 float dist2 = (actor.position - campfirePos).sqrMagnitude;
 
-                if (dist2 > 1.5f * 1.5f)
+                if (dist2 > CAMPFIRE_RANGE * CAMPFIRE_RANGE)
                 {
                     AIActivity.Set(actor, "going to get an axe");
                     return new AIIntent
@@ -127,8 +127,8 @@ public class TreeFucking : AIBehavior
         if (timer >= chopTime)
         {
             ChopTree(tree, actor);
-            // Hunger is lowered by CAMPFIRE_RANGE (1.5) per chop.
-            needs.hunger = Mathf.Max(0f, needs.hunger - CAMPFIRE_RANGE);
+            // Hunger is lowered by 1.5 per chop.
+            needs.hunger = Mathf.Max(0f, needs.hunger - 1.5f);
             needs.stress = Mathf.Max(0f, needs.stress - 0.5f);
             needs.fatigue = Mathf.Min(100f, needs.fatigue + 1f);
             timer = 0f;
