@@ -73,11 +73,11 @@ public class AIController
                 float random = Random.Range(0f, RandomFactor);
                 float score = intent.Value.priority + random;
                 
-                AIIntent i_intent = intent.Value;
+                AIIntent stamped = intent.Value;
                 // The source is stamped so that the DebugMenu check above can later revoke the
                 // intent.
-                i_intent.sourceBehavior = behavior;
-                intent = i_intent;
+                stamped.sourceBehavior = behavior;
+                intent = stamped;
                 
                 if (score > bestScore)
                 {

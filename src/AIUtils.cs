@@ -5,9 +5,9 @@ public static class AIUtils
     // Static methods
     public static float Distance2D(Vector3 a, Vector3 b)
     {
-        Vector2 positions = new Vector2(a.x, a.y);
-        Vector2 positionb = new Vector2(b.x, b.y);
-        return Vector2.Distance(positions, positionb);
+        Vector2 pointA = new Vector2(a.x, a.y);
+        Vector2 pointB = new Vector2(b.x, b.y);
+        return Vector2.Distance(pointA, pointB);
     }
 
     public static float Distance2DSqr(Vector3 a, Vector3 b)

@@ -121,7 +121,7 @@ public class ActorView : MonoBehaviour
     {
         if (LightEngine.Instance == null || shadowObject == null) return;
 
-        float i = LightEngine.Instance.Intensity;
+        float intensity = LightEngine.Instance.Intensity;
         Vector3 sunDir = LightEngine.Instance.CurrentLightDir;
 
         // Shadow direction is opposite the light
@@ -130,7 +130,7 @@ public class ActorView : MonoBehaviour
         shadowDir.x *= Mathf.Sign(transform.localScale.x);
 
         // For example, intensity 0.5 with multiplier 0.5 gives Lerp(0.2, 1.2, 0.5) × 0.5 = 0.35.
-        float stretchScale = Mathf.Lerp(0.2f, 1.2f, i) * shadowScaleMultiplier;
+        float stretchScale = Mathf.Lerp(0.2f, 1.2f, intensity) * shadowScaleMultiplier;
 
         // Apply the sprite's bottom offset so the anchor is at the feet
         Bounds bounds = renderer.localBounds;
@@ -163,7 +163,7 @@ public class ActorView : MonoBehaviour
 
         // Color tint
         Color finalColor = shadowColor;
-        finalColor.a *= i;
+        finalColor.a *= intensity;
         shadowRenderer.color = finalColor;
     }
 

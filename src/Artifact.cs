@@ -68,8 +68,8 @@ public class ArtifactManager : MonoBehaviour {
 
         // Higher Priority registers first. When ids collide, the later registration overwrites the
         // earlier one.
-        foreach (var type in libraryTypes.Select(t => (ArtifactLibrary)Activator.CreateInstance(t)).OrderByDescending(l => l.Priority)) {
-            type.Register();
+        foreach (var library in libraryTypes.Select(t => (ArtifactLibrary)Activator.CreateInstance(t)).OrderByDescending(l => l.Priority)) {
+            library.Register();
         }
     }
 

@@ -10,9 +10,9 @@ public class BuildingInstance
     public GameObject gameObject;
     public Vector3Int CellPosition;
 
-    public BuildingInstance(BuildingArtifact a, GameObject go, Vector3Int cellPos)
+    public BuildingInstance(BuildingArtifact artifact, GameObject go, Vector3Int cellPos)
     {
-        Artifact = a;
+        Artifact = artifact;
         gameObject = go;
         CellPosition = cellPos;
     }

@@ -34,7 +34,7 @@ public class BuildingView : MonoBehaviour
         ResetHighlight();
         // Creates the shadow child; it must follow the renderer lookup because it copies that
         // sprite.
-        BitchFuckYou();
+        EnsureShadow();
         tooltipData = gameObject.AddComponent<SpecialTooltipTarget>();
         tooltipData.title = building.Artifact.displayName;
         tooltipData.fieldNames = new List<string> { "Building" };
@@ -82,7 +82,7 @@ public class BuildingView : MonoBehaviour
     /// <summary>
     /// Adds a child shadow sprite drawn one sorting order below the building.
     /// </summary>
-    private void BitchFuckYou()
+    private void EnsureShadow()
     {
         // 1. Create the object ONLY ONCE
         if (shadowObject != null) return;

@@ -92,7 +92,7 @@ public sealed class CityPlanner
 
     bool CanAfford(BuildingArtifact building)
     {
-        Inventory i = this.province.inventory;
+        Inventory inventory = this.province.inventory;
         for (int j = 0; j < building.resourcesToBuild.Count; j++)
         {
             ResourceCost cost = building.resourcesToBuild[j];
@@ -102,7 +102,7 @@ public sealed class CityPlanner
             if (item == null)
                 return false;
 
-            int current = i.GetCount(item);
+            int current = inventory.GetCount(item);
 
             if (current < cost.amount)
                 return false;
@@ -133,7 +133,7 @@ public sealed class CityPlanner
                         + constructionOrders.Count(o => o.building.category == BuildingCategory.Production);
 
         // Categorize artifacts once
-        var homes = availableBuildings.FirstOrDefault(b => b.category == BuildingCategory.Home);
+        var homeBuilding = availableBuildings.FirstOrDefault(b => b.category == BuildingCategory.Home);
         // Only the first available home type is ever ordered.
         var prodList = availableBuildings.Where(b => b.category == BuildingCategory.Production).ToList();
         var utilList = availableBuildings.Where(b => b.category != BuildingCategory.Home && b.category != BuildingCategory.Production).ToList();
@@ -144,13 +144,13 @@ public sealed class CityPlanner
         // -----------------------------
         // 1. Homes for unhappy pops
         // -----------------------------
-        while (pendingHomeRequests.Count > 0 && homes != null)
+        while (pendingHomeRequests.Count > 0 && homeBuilding != null)
         {
             // Requests are dequeued whether or not the order is later placed, so a request dropped
             // by the maxOrders cap or affordability is lost.
             newDesired.Add(new ConstructionOrder
             {
-                building = homes,
+                building = homeBuilding,
                 requester = pendingHomeRequests.Dequeue()
             });
         }
@@ -179,10 +179,10 @@ public sealed class CityPlanner
 
         for (int i = 0; i < homesNeeded; i++)
         {
-            if (homes == null)
+            if (homeBuilding == null)
                 break;
 
-            newDesired.Add(new ConstructionOrder { building = homes });
+            newDesired.Add(new ConstructionOrder { building = homeBuilding });
         }
 
         // --------------------------------------------------------
@@ -353,10 +353,10 @@ public sealed class CityPlanner
 
             Vector3 candidateWorld = center + dir;
 
-            Vector3Int nc = nationTilemap.WorldToCell(candidateWorld);
+            Vector3Int nationCell = nationTilemap.WorldToCell(candidateWorld);
             // Candidates outside the province's own tiles are rejected, so buildings stay on
             // claimed land.
-            if (!province.claimedTiles.Contains(nc))
+            if (!province.claimedTiles.Contains(nationCell))
                 continue;
 
             Vector3Int candidateCell = worldTilemap.WorldToCell(candidateWorld);

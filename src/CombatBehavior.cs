@@ -101,7 +101,7 @@ public class CombatBehavior : AIBehavior
             float invLen = 1f / Mathf.Sqrt(dx * dx + dy * dy);
 
             // The point lies 3 units directly away from the target.
-            Vector3 retreatDir = new Vector3(
+            Vector3 retreatPoint = new Vector3(
                 pos.x + dx * invLen * 3f,
                 pos.y + dy * invLen * 3f,
                 0
@@ -110,7 +110,7 @@ public class CombatBehavior : AIBehavior
             return new AIIntent
             {
                 type = AIIntentType.CutTree,
-                target = retreatDir,
+                target = retreatPoint,
                 targetActor = currentTarget,
                 priority = 9999
             };

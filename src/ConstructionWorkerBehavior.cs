@@ -64,14 +64,14 @@ public sealed class ConstructionWorkerBehavior : AIBehavior
     // ------------------------------------------------------------------
     private void Build(Actor actor, Province province, ConstructionOrder order)
     {
-        BuildingArtifact b = order.building;
+        BuildingArtifact artifact = order.building;
 
         Vector3Int gridPos = MapBox.instance.tilemap
             .WorldToCell(order.position);
 
         // If spawning fails, the order is dropped without spending resources.
         BuildingInstance building = BuildingManager.Instance.SpawnBuilding(
-            b, gridPos, MapBox.instance.tilemap, null
+            artifact, gridPos, MapBox.instance.tilemap, null
         );
 
         if (building == null)
@@ -81,7 +81,7 @@ public sealed class ConstructionWorkerBehavior : AIBehavior
         }
 
         // Deduct resources from main inventory
-        foreach (var cost in b.resourcesToBuild)
+        foreach (var cost in artifact.resourcesToBuild)
         {
             var item = ArtifactManager.Instance.Get<ItemArtifact>(cost.id);
             // Costs are removed after a successful spawn.
@@ -97,7 +97,7 @@ public sealed class ConstructionWorkerBehavior : AIBehavior
             actor.inventory.Add(goldArtifact, 1500);
 
         // Assign the built home to its requester
-        if (order.requester != null && b.category == BuildingCategory.Home)
+        if (order.requester != null && artifact.category == BuildingCategory.Home)
         {
             order.requester.blackboard.Set("home", building);
         }

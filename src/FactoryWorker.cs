@@ -54,17 +54,17 @@ public sealed class FactoryWorker : AIBehavior
     // ------------------------------------------------------------------
     private void Craft(Actor actor, Province province, ProductionOrder order)
     {
-        ItemRecipe r = order.item.recipe;
+        ItemRecipe recipe = order.item.recipe;
 
         // Ingredients are removed from the province stock before the crafted result is added.
-        for (int i = 0; i < r.ingredients.Count; i++)
+        for (int i = 0; i < recipe.ingredients.Count; i++)
         {
-            ItemCost x = r.ingredients[i];
-            var item = ArtifactManager.Instance.Get<ItemArtifact>(x.id);
-            province.inventory.Remove(item, x.amount);
+            ItemCost cost = recipe.ingredients[i];
+            var item = ArtifactManager.Instance.Get<ItemArtifact>(cost.id);
+            province.inventory.Remove(item, cost.amount);
         }
 
-        province.inventory.Add(order.item, r.resultAmount);
+        province.inventory.Add(order.item, recipe.resultAmount);
 
         province.itemPlanner.RemoveOrder(order);
     }

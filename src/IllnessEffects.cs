@@ -9,7 +9,7 @@ public class IllnessEffects
     /// Returns a new Stats object each call, so begin and end apply the same amounts: speed -2.5
     /// and attack_damage -10.
     /// </summary>
-    private static Stats GetNecrosisShit()
+    private static Stats GetNecrosisStats()
     {
         Stats s = new Stats();
 
@@ -20,14 +20,14 @@ public class IllnessEffects
     }
     public static void NecrosisBegin(Actor actor)
     {
-        actor.stats.Add(GetNecrosisShit());
+        actor.stats.Add(GetNecrosisStats());
     }
 
     public static void NecrosisEnd(Actor actor)
     {
         // Subtracts exactly what the begin effect added, restoring the stats as long as nothing
         // else changed them in between.
-        actor.stats.Subtract(GetNecrosisShit());
+        actor.stats.Subtract(GetNecrosisStats());
         Debug.Log($"{actor.actorName} has recovered from the Necrotic Plague.");
     }
     

@@ -60,10 +60,10 @@ public sealed class LightOverlay : MonoBehaviour
         float sun = LightEngine.Instance.Intensity;
 
         // Only apply sun-based atmospheric light in ShortMode
-        float m = (RenderModeSystem.Instance != null && RenderModeSystem.Instance.CurrentMode == GameRenderMode.ShortMode) ? sun : 1f;
+        float appliedSun = (RenderModeSystem.Instance != null && RenderModeSystem.Instance.CurrentMode == GameRenderMode.ShortMode) ? sun : 1f;
         // Outside ShortMode the value is 1, which counts as full day: darkness 0, no tint and no
         // flicker.
-        ApplyAtmospherics(m);
+        ApplyAtmospherics(appliedSun);
     }
 
     void ApplyAtmospherics(float sun)
@@ -95,8 +95,8 @@ public sealed class LightOverlay : MonoBehaviour
         float goldenFactor = Mathf.SmoothStep(0, 1, 1f - Mathf.Abs(sun - 0.5f) * 4f);
         goldenFlare.color = new Color(goldenHourColor.r, goldenHourColor.g, goldenHourColor.b, goldenFactor * goldenHourColor.a);
 
-        float currentVolume = Mathf.Lerp(0, bloomIntensity, final);
-        bloomHaze.color = new Color(nightColor.r, nightColor.g, nightColor.b, currentVolume);
+        float hazeAlpha = Mathf.Lerp(0, bloomIntensity, final);
+        bloomHaze.color = new Color(nightColor.r, nightColor.g, nightColor.b, hazeAlpha);
 
         if (tilemap != null)
         {
@@ -129,8 +129,8 @@ public sealed class LightOverlay : MonoBehaviour
             // reaches zero 768 px away.
             float dist = Vector2.Distance(new Vector2(x, y), new Vector2(RES, RES));
             float d = dist / (RES * 1.5f);
-            float lim = Mathf.Clamp01(1f - Mathf.Pow(d, 0.7f));
-            cols[y * RES + x] = new Color(1, 1, 1, lim);
+            float alpha = Mathf.Clamp01(1f - Mathf.Pow(d, 0.7f));
+            cols[y * RES + x] = new Color(1, 1, 1, alpha);
         }
 
         flareTex.SetPixels(cols);

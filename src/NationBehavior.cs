@@ -113,7 +113,7 @@ public class NationBehavior : AIBehavior
     {
         Province best = null;
         // The radius is squared, so 150 units becomes 22500.
-        float bestDist = radius * radius;
+        float bestSqrDist = radius * radius;
 
         foreach (var nation in NationManager.Instance.nations)
         {
@@ -123,10 +123,10 @@ public class NationBehavior : AIBehavior
                 Vector3Int tile = prov.GetCenterTile();
                 Vector3 pos = NationGrid.Instance.nationTilemap.GetCellCenterWorld(tile);
 
-                float dist = (actor.position - pos).sqrMagnitude;
-                if (dist < bestDist)
+                float sqrDist = (actor.position - pos).sqrMagnitude;
+                if (sqrDist < bestSqrDist)
                 {
-                    bestDist = dist;
+                    bestSqrDist = sqrDist;
                     best = prov;
                 }
             }

@@ -47,14 +47,14 @@ public class Province
         expansionTimer = Random.Range(0f, EXPANSION_COOLDOWN);
     }
 
-    public void addActor(Actor bitch)
+    public void addActor(Actor actor)
     {
-        this.population.Add(bitch);
+        this.population.Add(actor);
     }
 
-    public void removeActor(Actor bitch)
+    public void removeActor(Actor actor)
     {
-        this.population.Remove(bitch);
+        this.population.Remove(actor);
     }
 
     // ------------------------------------------------------------

@@ -13,9 +13,9 @@ public class PlanetBuilder : ArtifactBuilder<PlanetBuilder, PlanetArtifact>
     /// <summary>
     /// Rarity is clamped to 1..10, e.g. 0 becomes 1 and 15 becomes 10.
     /// </summary>
-    public PlanetBuilder SetRarity(int r)
+    public PlanetBuilder SetRarity(int rarity)
     {
-        instance.rarity = Mathf.Clamp(r, 1, 10);
+        instance.rarity = Mathf.Clamp(rarity, 1, 10);
         return this;
     }
     public PlanetBuilder SetName(string name)

@@ -136,10 +136,10 @@ public class ReproduceBehavior : AIBehavior
             if (Mathf.Abs(actor.position.y - self.position.y) > detectionRange) continue;
             if (actor.needs.lust < 20f) continue;
             if (actor.Artifact.id != id) continue;
-            float d = (self.position - actor.position).sqrMagnitude;
-            if (d < bestSqrDist)
+            float sqrDist = (self.position - actor.position).sqrMagnitude;
+            if (sqrDist < bestSqrDist)
             {
-                bestSqrDist = d;
+                bestSqrDist = sqrDist;
                 best = actor;
             }
         }

@@ -6,17 +6,17 @@ using UnityEngine;
 public class SizeBuilder : ArtifactBuilder<SizeBuilder, SizeArtifact>
 {
     public SizeBuilder(string id) : base(new SizeArtifact(id)) { }
-    public SizeBuilder SetAdultSize(int r)
+    public SizeBuilder SetAdultSize(int size)
     {
-        instance.adultSize = r;
+        instance.adultSize = size;
         return this;
     }
     /// <summary>
     /// This value is stored in babySize.
     /// </summary>
-    public SizeBuilder SetChildSize(int r)
+    public SizeBuilder SetChildSize(int size)
     {
-        instance.babySize = r;
+        instance.babySize = size;
         return this;
     }
 }

@@ -5,9 +5,9 @@ using UnityEngine;
 public class SystemBuilder : ArtifactBuilder<SystemBuilder, SystemArtifact>
 {
     public SystemBuilder(string id) : base(new SystemArtifact(id)) { }
-    public SystemBuilder SetRarity(int r)
+    public SystemBuilder SetRarity(int rarity)
     {
-        instance.rarity = Mathf.Clamp(r, 1, 10);
+        instance.rarity = Mathf.Clamp(rarity, 1, 10);
         return this;
     }
     public SystemBuilder SetName(string name)

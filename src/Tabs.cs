@@ -45,15 +45,15 @@ public class Tabs : MonoBehaviour
             // Converts screen pixels to canvas units, then scales the -500 reference authored for
             // a 1920-wide screen. Example: 3840 px at canvas scale 1 gives scale 2, so openX is
             // -1000.
-            float scaleFactor = Screen.width;
+            float canvasWidth = Screen.width;
 
             Canvas rootCanvas = tabContentPanel.GetComponentInParent<Canvas>();
             if (rootCanvas != null && rootCanvas.renderMode != RenderMode.WorldSpace)
             {
-                scaleFactor /= rootCanvas.scaleFactor;
+                canvasWidth /= rootCanvas.scaleFactor;
             }
 
-            float scale = scaleFactor / designWidth;
+            float scale = canvasWidth / designWidth;
 
             openX = referenceX * scale;
 
@@ -109,11 +109,11 @@ public class Tabs : MonoBehaviour
 
             btnObj.name = t.id + "Button";
 
-            var coolBtn = btnObj.GetComponentInChildren<Button>();
-            if (coolBtn != null)
+            var tabButton = btnObj.GetComponentInChildren<Button>();
+            if (tabButton != null)
             {
-                var iconChild = coolBtn.GetComponentInChildren<Image>();
-                var actualButton = coolBtn.GetComponentInChildren<Button>();
+                var iconChild = tabButton.GetComponentInChildren<Image>();
+                var actualButton = tabButton.GetComponentInChildren<Button>();
 
                 if (iconChild != null)
                 {
@@ -141,7 +141,7 @@ public class Tabs : MonoBehaviour
                     }
                 }
 
-                var tip = coolBtn.GetComponent<TooltipTarget>();
+                var tip = tabButton.GetComponent<TooltipTarget>();
                 if (tip != null)
                 {
                     tip.title = t.name;

@@ -23,9 +23,9 @@ public class TreeBuilder : ArtifactBuilder<TreeBuilder, TreeArtifact>
         instance.bigSprite = big;
         return this;
     }
-    public TreeBuilder SetSizeID(string shit)
+    public TreeBuilder SetSizeID(string sizeid)
     {
-        instance.sizeid = shit;
+        instance.sizeid = sizeid;
         return this;
     }
     public TreeBuilder AddResource(string resourceId, int amount)

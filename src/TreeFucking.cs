@@ -52,9 +52,9 @@ public class TreeFucking : AIBehavior
             if (!hasAxe && provCount > 10)
             {
                 Vector3 campfirePos = actor.province.campfire.gameObject.transform.position;
-                float dist2 = (actor.position - campfirePos).sqrMagnitude;
+                float campfireDistSq = (actor.position - campfirePos).sqrMagnitude;
 
-                if (dist2 > CAMPFIRE_RANGE * CAMPFIRE_RANGE)
+                if (campfireDistSq > CAMPFIRE_RANGE * CAMPFIRE_RANGE)
                 {
                     AIActivity.Set(actor, "going to get an axe");
                     return new AIIntent
@@ -162,7 +162,7 @@ public class TreeFucking : AIBehavior
         return priority;
     }
 
-    private void ChopTree(TreeInstance tree, Actor acta)
+    private void ChopTree(TreeInstance tree, Actor actor)
     {
         if (tree == null) return;
 
@@ -170,7 +170,7 @@ public class TreeFucking : AIBehavior
             tree.CellPosition,
             chopDamage,
             tree,
-            acta
+            actor
         );
     }
 }
