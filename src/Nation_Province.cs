@@ -37,7 +37,6 @@ public class Province
         this.id = id;
         this.name = name;
         this.nation = nation;
-        inventory = new Inventory();
 
         population.Add(founder);
 

@@ -103,14 +103,6 @@ public class TreeManager : MonoBehaviour
 
         _trees[cellPos] = new TreeInstance(Artifact, go, Artifact.maxHealth, cellPos);
 
-        // Overwrites the instance built just above; the first one is thrown away.
-        _trees[cellPos] = new TreeInstance(
-            a: Artifact,
-            go: go,
-            hp: Artifact.maxHealth,
-            cellPos
-        );
-
         SizeArtifact size = null;
         if (!string.IsNullOrEmpty(Artifact.sizeid))
         {
