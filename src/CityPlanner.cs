@@ -4,13 +4,11 @@ using UnityEngine;
 using MapGen;
 
 /// <summary>
-/// Handles city layout planning and building order selection for a province.
+/// Handles city layout planning and building order selection for a province: where and in what
+/// order it builds. Tick replans every PLAN_INTERVAL seconds.
 /// </summary>
 public sealed class CityPlanner
 {
-    /// <summary>
-    /// Plans where and in what order a province builds; Tick replans every PLAN_INTERVAL seconds.
-    /// </summary>
     public readonly Province province;
     public IReadOnlyList<ConstructionOrder> Orders => constructionOrders;
 

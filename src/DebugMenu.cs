@@ -489,7 +489,7 @@ public class DebugMenu : MonoBehaviour
                         StatRow("Const. Queue", p.cityPlanner.Orders.Count.ToString());
                         foreach (var o in p.cityPlanner.Orders)
                         {
-                            StatRow($"  ↳", o.building.id);
+                            StatRow("  ↳", o.building.id);
                         }
                     }
                 }

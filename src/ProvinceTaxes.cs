@@ -6,12 +6,12 @@ using UnityEngine.Tilemaps;
 
 public static class ProvinceTaxes
 {
+    public const int HOME_TAX = 500;
 
     /// <summary>
     /// Collects a monthly home tax from all provinces.
     /// Taxed gold is added to the province inventory and removed from the actor.
     /// </summary>
-    public const int HOME_TAX = 500;
     public static void CollectMonthlyTaxes(Province province)
     {
         if (province == null || province.cityPlanner == null)

@@ -113,8 +113,7 @@ public class TreeFucking : AIBehavior
 
         AIActivity.Set(actor, "chopping a tree");
 
-        // The chop timer is stored on the blackboard per actor, because one behaviour instance can
-        // serve many actors.
+        // The chop timer is stored on the actor's blackboard.
         actor.blackboard.TryGet("lastChopTimer", out float timer);
 
         // Slightly faster when holding an axe

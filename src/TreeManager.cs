@@ -328,8 +328,7 @@ public class TreeManager : MonoBehaviour
 
             if (itemArtifact != null)
             {
-                // For now spawn ONE object per unit
-                // (helps you build/test inventory merging)
+                // One drop object per unit.
                 for (int i = 0; i < drop.amount; i++)
                 {
                     ResourceDropSpawner.Spawn(
