@@ -7,9 +7,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J12 actor life and AI, J13 mating, pregnancy, birth and eggs, J20 the necrotic plague, J22
-/// species traits, eras and actor traits, J29 the guard, through the start's World scene; and the
-/// rules of Stats and Inventory they rest on.
+/// Actor life and AI; mating, pregnancy, birth and eggs; the necrotic plague; species traits, eras
+/// and actor traits; the guard; through the start's World scene; and the rules of Stats and
+/// Inventory they rest on.
 /// </summary>
 public class ActorTests
 {
@@ -39,7 +39,7 @@ public class ActorTests
         target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 
     [Fact]
-    public void J12_NeedsIntentsWalkingSleepWakingAndDeath()
+    public void NeedsIntentsWalkingSleepWakingAndDeath()
     {
         Vector3 land = StartWorld();
         Actor human = Spawn("human", land);
@@ -136,7 +136,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J13_MatingPregnancyBirth()
+    public void MatingPregnancyBirth()
     {
         Vector3 land = StartWorld();
         Actor father = Spawn("human", land, Gender.Male);
@@ -159,7 +159,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J13_PeanutLaysAnEggThatHatches()
+    public void PeanutLaysAnEggThatHatches()
     {
         Vector3 land = StartWorld();
         Spawn("peanut", land);
@@ -182,7 +182,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J20_NecroticPlague()
+    public void NecroticPlague()
     {
         Vector3 land = StartWorld();
         Actor patient = Spawn("human", land);
@@ -220,7 +220,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J22_SpeciesTraitsOppositesErasAndActorTraits()
+    public void SpeciesTraitsOppositesErasAndActorTraits()
     {
         Vector3 land = StartWorld();
 
@@ -270,7 +270,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J29_GuardAttacksAThreatToItsMate()
+    public void GuardAttacksAThreatToItsMate()
     {
         Vector3 land = StartWorld();
         ArtifactManager.Instance.Get<ActorArtifact>("human").defaultBehaviors.Add(new GuardMate());

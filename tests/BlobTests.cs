@@ -7,8 +7,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J21 blobs (budding, massing, fusion up to the blobzilla, tree eating, stomp and devouring) and
-/// J1 start flags (the mod loader, the hidden object), through the start's scenes.
+/// Blobs (budding, massing, fusion up to the blobzilla, tree eating, stomp and devouring) and the
+/// start flags (the mod loader, the hidden object), through the start's scenes.
 /// </summary>
 public class BlobTests
 {
@@ -46,7 +46,7 @@ public class BlobTests
     static int Count(string id) => ActorManager.Instance.GetAllActors().Count(a => a.Artifact.id == id && !a.IsDead);
 
     [Fact]
-    public void J21_BlobsBudThenMassIntoAMegaAndMegasIntoABlobzilla()
+    public void BlobsBudThenMassIntoAMegaAndMegasIntoABlobzilla()
     {
         Vector3 land = StartWorld();
         Spawn("blob", land, 9, 1f);
@@ -67,7 +67,7 @@ public class BlobTests
     }
 
     [Fact]
-    public void J21_BlobsAndMegasEatTrees()
+    public void BlobsAndMegasEatTrees()
     {
         Vector3 land = StartWorld();
         TreeInstance blobTree = TestWorld.PlantTree("cacti1", land + new Vector3(2f, 0f, 0f));
@@ -86,7 +86,7 @@ public class BlobTests
     }
 
     [Fact]
-    public void J21_BlobzillaCrushesDevoursAndStomps()
+    public void BlobzillaCrushesDevoursAndStomps()
     {
         Vector3 land = StartWorld();
         var logs = new List<string>();
@@ -115,7 +115,7 @@ public class BlobTests
     }
 
     [Fact]
-    public void J21_MegasBelowThreeNeitherFuseNorFightEachOther()
+    public void MegasBelowThreeNeitherFuseNorFightEachOther()
     {
         Vector3 land = StartWorld();
         var megas = Spawn("blobmega", land, 2, 0.5f);
@@ -127,7 +127,7 @@ public class BlobTests
     }
 
     [Fact]
-    public void J1_ModdedStartLoadsModsAndRegistersTheirLibraries()
+    public void ModdedStartLoadsModsAndRegistersTheirLibraries()
     {
         Host.Reset();
         string mods = Path.Combine(Application.dataPath, "Mods");
@@ -162,7 +162,7 @@ public class BlobTests
     }
 
     [Fact]
-    public void J1_WithoutTheLauncherFlagTheGameQuits_UnmoddedItMakesTheHiddenObjectAndNoLoader()
+    public void WithoutTheLauncherFlagTheGameQuits_UnmoddedItMakesTheHiddenObjectAndNoLoader()
     {
         // Without -launcher, Init warns and quits before making either.
         StartTests.CommandLine("-modded");

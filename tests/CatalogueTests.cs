@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J4: the artifact catalogue, as an ArtifactManager woken in a scene builds it.
+/// The artifact catalogue, as an ArtifactManager woken in a scene builds it.
 /// </summary>
 public class CatalogueTests
 {

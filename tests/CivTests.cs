@@ -7,7 +7,7 @@ using UnityEngine.Tilemaps;
 using Xunit;
 
 /// <summary>
-/// J17 nations, J18 cities and J19 items, in the World scene as the start builds it. Days pass
+/// Nations, cities and items, in the World scene as the start builds it. Days pass
 /// through the calendar: a frame at a hundredfold time scale is one day.
 /// </summary>
 public class CivTests : System.IDisposable
@@ -82,7 +82,7 @@ public class CivTests : System.IDisposable
     }
 
     [Fact]
-    public void J17_HumanWithWoodFoundsANationThatAnotherHumanJoins()
+    public void HumanWithWoodFoundsANationThatAnotherHumanJoins()
     {
         Vector3 land = StartWorld();
         Nation nation = Found(land);
@@ -111,7 +111,7 @@ public class CivTests : System.IDisposable
     }
 
     [Fact]
-    public void J17_ProvinceExpandsWhenItPaysSendsAMissionaryAndIsAbandonedWhenEmpty()
+    public void ProvinceExpandsWhenItPaysSendsAMissionaryAndIsAbandonedWhenEmpty()
     {
         Vector3 land = StartWorld();
         Nation nation = Found(land);
@@ -171,7 +171,7 @@ public class CivTests : System.IDisposable
     }
 
     [Fact]
-    public void J17_NoNationIsFoundedOnAClaimedCell()
+    public void NoNationIsFoundedOnAClaimedCell()
     {
         Vector3 land = StartWorld();
         Nation nation = Found(land);
@@ -183,7 +183,7 @@ public class CivTests : System.IDisposable
     }
 
     [Fact]
-    public void J18_BuyerGetsTheHutAWorkerBuildsAndOnlyHomeOwnersPayTaxes()
+    public void BuyerGetsTheHutAWorkerBuildsAndOnlyHomeOwnersPayTaxes()
     {
         Vector3 land = StartWorld();
         ItemArtifact gold = Item("gold");
@@ -228,7 +228,7 @@ public class CivTests : System.IDisposable
     }
 
     [Fact]
-    public void J19_FactoryWorkerCraftsTheAxesTheItemPlannerOrders()
+    public void FactoryWorkerCraftsTheAxesTheItemPlannerOrders()
     {
         Vector3 land = StartWorld();
         Nation nation = Found(land);

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J14 combat, J15 sheep, J16 trees, drops, gathering and offloading, through the start's World
+/// Combat, sheep, trees, drops, gathering and offloading, through the start's World
 /// scene; and the rules those jobs rest on (retreat threshold, weapon choice, predators, axes).
 /// </summary>
 public class LifeTests
@@ -31,10 +31,10 @@ public class LifeTests
 
     static float Distance(Actor a, Actor b) => AIUtils.Distance2D(a.position, b.position);
 
-    // ─── J14 combat ───────────────────────────────────────────────────────────
+    // ─── combat ───────────────────────────────────────────────────────────────
 
     [Fact]
-    public void J14_HumanAndPeanutFightUntilOneDies()
+    public void HumanAndPeanutFightUntilOneDies()
     {
         Vector3 land = StartWorld();
         Actor human = Spawn("human", land);
@@ -51,7 +51,7 @@ public class LifeTests
     }
 
     [Fact]
-    public void J14_FightersRetreatAtAQuarterHealthAndEquipTheBestWeapon()
+    public void FightersRetreatAtAQuarterHealthAndEquipTheBestWeapon()
     {
         Vector3 land = StartWorld();
         ItemArtifact club = Weapon("club", 3, 1);
@@ -87,10 +87,10 @@ public class LifeTests
         Assert.Equal(5, weak.stats.GetInt("attack_damage"));
     }
 
-    // ─── J15 sheep ────────────────────────────────────────────────────────────
+    // ─── sheep ────────────────────────────────────────────────────────────────
 
     [Fact]
-    public void J15_SheepFlockGrazeSleepAndFleeAPredator()
+    public void SheepFlockGrazeSleepAndFleeAPredator()
     {
         Vector3 land = StartWorld();
         ArtifactManager.Instance.Register(new ActorBuilder("bigdickrandy").SetName("Randy")
@@ -125,7 +125,7 @@ public class LifeTests
     }
 
     [Fact]
-    public void J15_SheepDoNotFleeOtherCreatures()
+    public void SheepDoNotFleeOtherCreatures()
     {
         Vector3 land = StartWorld();
         Actor sheep = Spawn("sheep", land);
@@ -136,10 +136,10 @@ public class LifeTests
         Assert.Equal(0f, sheep.needs.stress);
     }
 
-    // ─── J16 trees and resources ──────────────────────────────────────────────
+    // ─── trees and resources ──────────────────────────────────────────────────
 
     [Fact]
-    public void J16_HumanChopsTheNearestTreeWhichFallsFadesAndDropsWoodThatIsGathered()
+    public void HumanChopsTheNearestTreeWhichFallsFadesAndDropsWoodThatIsGathered()
     {
         Vector3 land = StartWorld();
         Actor human = Spawn("human", land);
@@ -180,7 +180,7 @@ public class LifeTests
     }
 
     [Fact]
-    public void J16_TiredMemberOffloadsResourcesAtTheCampfire()
+    public void TiredMemberOffloadsResourcesAtTheCampfire()
     {
         Vector3 land = StartWorld();
         Actor human = Spawn("human", land);
@@ -200,7 +200,7 @@ public class LifeTests
     }
 
     [Fact]
-    public void J16_LumberjackTakesAnAxeOnlyFromAProvinceWithMoreThanTen()
+    public void LumberjackTakesAnAxeOnlyFromAProvinceWithMoreThanTen()
     {
         Vector3 land = StartWorld();
         Actor human = Spawn("human", land);

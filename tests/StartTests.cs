@@ -45,7 +45,7 @@ public class StartTests
         (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 
     [Fact]
-    public void J2_IntroTypesALinePerKeyFadesToItsVortexAndFlashesIntoTheMenu()
+    public void IntroTypesALinePerKeyFadesToItsVortexAndFlashesIntoTheMenu()
     {
         CommandLine("-launcher");
         Load("Intro");
@@ -77,7 +77,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J3_MenuPulsesASplashLineMakesTheStarfieldAndItsButtonsQuitAndPlay()
+    public void MenuPulsesASplashLineMakesTheStarfieldAndItsButtonsQuitAndPlay()
     {
         Load("fuckice");
         var splash = Host.Find("Splash").GetComponent<SplashText>();
@@ -100,7 +100,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J9_TabsAndButtonsFromTheCatalogueDriveTheGodPowerPanelAndBrushSize()
+    public void TabsAndButtonsFromTheCatalogueDriveTheGodPowerPanelAndBrushSize()
     {
         Load("World");
         var tabs = Object.FindObjectOfType<Tabs>();
@@ -136,7 +136,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J10_SummonPowersPutAHumanAPeanutAndASheepOnTheTileUnderTheMouse()
+    public void SummonPowersPutAHumanAPeanutAndASheepOnTheTileUnderTheMouse()
     {
         Load("World");
         Run("button spawningButton");
@@ -154,7 +154,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J11_BrushPowersHitEveryTileOfTheBrushCircle()
+    public void BrushPowersHitEveryTileOfTheBrushCircle()
     {
         Load("World");
         var centre = new Vector3Int(64, 64, 0);
@@ -186,7 +186,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J26_DebugMenuShowsItsPanelsTogglesBehavioursClearsTheWorldAndKeepsAConsole()
+    public void DebugMenuShowsItsPanelsTogglesBehavioursClearsTheWorldAndKeepsAConsole()
     {
         Load("World");
         Actor sheep = ActorManager.Instance.Spawn("sheep", new Vector3(64.5f, 64.5f, 0f));
@@ -231,7 +231,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J27_DiscordPresenceNamesThePlanetTheCountsAndTheActivePower()
+    public void DiscordPresenceNamesThePlanetTheCountsAndTheActivePower()
     {
         Load("World");
         ActorManager.Instance.Spawn("human", new Vector3(64.5f, 64.5f, 0f));

@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J23 actor hover, quick menu, actor window and centring; J24 building hover and window; J25
-/// windows; J28 UI tooltips; and J26's actor overlay, through the start's World scene and the
-/// host's input.
+/// Actor hover, quick menu, actor window and centring; building hover and window; windows; UI
+/// tooltips; and the debug menu's actor overlay, through the start's World scene and the host's
+/// input.
 /// </summary>
 public class ViewTests
 {
@@ -50,7 +50,7 @@ public class ViewTests
     static bool Shows(string text) => Host.ScreenTexts().Contains(text);
 
     [Fact]
-    public void J23_ActorHoveredClicked_QuickMenuCentringActorWindowAndTraitToggle()
+    public void ActorHoveredClicked_QuickMenuCentringActorWindowAndTraitToggle()
     {
         Actor actor = StillHuman(StartWorld(10f, 6f));
         Actor other = StillHuman(actor.position + new Vector3(3f, 0f, 0f));
@@ -117,7 +117,7 @@ public class ViewTests
     }
 
     [Fact]
-    public void J24_BuildingHoveredAndClicked_TooltipAndBuildingWindow()
+    public void BuildingHoveredAndClicked_TooltipAndBuildingWindow()
     {
         Vector3 land = StartWorld();
         var map = MapBox.instance;
@@ -146,7 +146,7 @@ public class ViewTests
     }
 
     [Fact]
-    public void J25_WindowsPauseAndShelveThePower_CloseAndCloseAllUndoIt_EscapeOpensExit()
+    public void WindowsPauseAndShelveThePower_CloseAndCloseAllUndoIt_EscapeOpensExit()
     {
         StartWorld();
         Host.ClickButton("spawningButton");
@@ -187,7 +187,7 @@ public class ViewTests
     }
 
     [Fact]
-    public void J28_TabButtonsAndButtonsShowTheirTooltipsWhileHovered()
+    public void TabButtonsAndButtonsShowTheirTooltipsWhileHovered()
     {
         StartWorld();
         Host.Hover("spawningButton");
@@ -202,7 +202,7 @@ public class ViewTests
     }
 
     [Fact]
-    public void J26_ActorOverlayDrawsActivityAndNeedsWhileToggledOn()
+    public void ActorOverlayDrawsActivityAndNeedsWhileToggledOn()
     {
         Actor actor = StillHuman(StartWorld());
         Assert.DoesNotContain(Host.DrawnTexts, t => t.Contains("hunger"));

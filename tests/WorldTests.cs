@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J5-J8: the world scene as the start builds it — map generation, calendar and date UI, lighting
+/// The world scene as the start builds it — map generation, calendar and date UI, lighting
 /// and shadows, camera and render modes — plus the rules they rest on.
 /// </summary>
 public class WorldTests
@@ -42,10 +42,10 @@ public class WorldTests
         Host.Frames(2);
     }
 
-    // ─── J5 world generation ────────────────────────────────────────────────
+    // ─── world generation ───────────────────────────────────────────────────
 
     [Fact]
-    public void J5_MapHoldsOnlyThePlanetsBiomesTreesOnLandAndAFarPicture()
+    public void MapHoldsOnlyThePlanetsBiomesTreesOnLandAndAFarPicture()
     {
         MapBox map = LoadWorld();
         var catalogue = ArtifactManager.Instance;
@@ -99,10 +99,10 @@ public class WorldTests
         DebugMenu.TimeActive = true;
     }
 
-    // ─── J6 calendar and date UI ────────────────────────────────────────────
+    // ─── calendar and date UI ───────────────────────────────────────────────
 
     [Fact]
-    public void J6_DaysRollIntoMonthsAndYearsWithTheirEventsAndTheDateUIFollows()
+    public void DaysRollIntoMonthsAndYearsWithTheirEventsAndTheDateUIFollows()
     {
         LoadWorld();
         int days = 0, months = 0, years = 0;
@@ -153,10 +153,10 @@ public class WorldTests
         Calenda.SetTimeScale(1f);
     }
 
-    // ─── J7 lighting and shadows ────────────────────────────────────────────
+    // ─── lighting and shadows ───────────────────────────────────────────────
 
     [Fact]
-    public void J7_SunFollowsTheCalendarAndDrivesTintAndShadows()
+    public void SunFollowsTheCalendarAndDrivesTintAndShadows()
     {
         MapBox map = LoadWorld();
         Vector3 centre = Camera.main.transform.position;
@@ -191,10 +191,10 @@ public class WorldTests
         Calenda.SetTimeScale(1f);
     }
 
-    // ─── J8 camera and render modes ─────────────────────────────────────────
+    // ─── camera and render modes ────────────────────────────────────────────
 
     [Fact]
-    public void J8_KeysPanScrollZoomsOutToFarModeTheDebugToggleAndCenterActorReturn()
+    public void KeysPanScrollZoomsOutToFarModeTheDebugToggleAndCenterActorReturn()
     {
         MapBox map = LoadWorld();
         Camera cam = Camera.main;
